@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Ctrl : MonoBehaviour
+{
+	private GameManager mGame;
+	
+	/// <summary>
+	/// Turns single-press events into GameManager touch down and up calls.
+	/// </summary>
+	private void Start() 
+	{
+		mGame = SceneSingleton<GameManager>.Instance;
+		GetComponent<UISinglePress>().onPress = OnTouch;
+	}
+
+	private void OnTouch(GameObject go, bool isPressed)
+	{
+		if (isPressed)
+		{
+			mGame.TouchDown();
+		}
+		else
+		{
+			mGame.TouchUp();
+		}
+	}
+}

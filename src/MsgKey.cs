@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MsgKey {
+	public const string GOLD_CHANGE = "GoldChange"; 
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class MyBlur : MyImageEffectBase {
+	public Shader blurShader;
+	private Material mBlurMaterial;
+	private RenderTexture mBuffer;
+
+	[Range(1, 8)]
+	public int downSample = 2;
+
+	public Material material {
+		get {
+			mBlurMaterial = CheckShaderAndCreateMaterial (blurShader, mBlurMaterial);
+			return mBlurMaterial;
+		}
+	}
+
+	void OnRenderImage (RenderTexture src, RenderTexture dest) {
+		if (material != null) {
+			mBuffer = RenderTexture.GetTemporary (src.width / downSample, src.height / downSample, 0);
+			mBuffer.filterMode = FilterMode.Bilinear;
+
+			Graphics.Blit (src, mBuffer, material, 0);
+			Graphics.Blit (mBuffer, dest, material, 1);
+
+			RenderTexture.ReleaseTemporary (mBuffer);
+		} else {
+			Graphics.Blit (src, dest);
+		}
+	}
+}

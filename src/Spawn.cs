@@ -1,0 +1,104 @@
+using UnityEngine;
+
+public class Spawn : MonoBehaviour
+{
+	public Player player;
+
+	public Transform followPoint;
+
+	public Transform pointer;
+
+	public PlayerFollow playerFollow;
+
+	public LandRange[] ranges;
+
+	private void OnDisable()
+	{
+		if ((bool)player)
+		{
+			Tools.Destroy(player.gameObject);
+			player = null;
+		}
+	}
+
+	public void Init()
+	{
+		// Keeps an existing player and only reattaches the follow camera to it.
+		if ((bool)player)
+		{
+			playerFollow.SetPlayer(player.pelvis_rb.transform);
+		}
+		else
+		{
+			RecreatePlayer();
+		}
+	}
+
+	public void RecreatePlayer()
+	{
+		if ((bool)player)
+		{
+			Tools.Destroy(player.gameObject);
+		}
+		// Uses the saved character choice when prefs exist, otherwise the one set on the game
+		// manager.
+		if ((bool)GlobalSingleton<PrefsManager>.Instance)
+		{
+			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + GlobalSingleton<PrefsManager>.Instance.curNinja.id.ToD2()).GetComponent<Player>();
+		}
+		else
+		{
+			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + SceneSingleton<GameManager>.Instance.ninja.ToD2()).GetComponent<Player>();
+		}
+		player.transform.SetParentAndReset(base.transform);
+		playerFollow.SetPlayer(player.pelvis_rb.transform);
+	}
+
+	/// <summary>
+	/// Zones are checked from ranges[0] outward, so the first matching zone wins; outside all three
+	/// the multiplier is 1.
+	/// </summary>
+	public float GetMultiplier(Vector3 pos)
+	{
+		if (ranges[0].IsInRange(pos))
+		{
+			return 2f;
+		}
+		if (ranges[1].IsInRange(pos))
+		{
+			return 1.5f;
+		}
+		if (ranges[2].IsInRange(pos))
+		{
+			return 1.2f;
+		}
+		return 1f;
+	}
+
+	public bool InFront(Vector3 pos)
+	{
+		// A point inside ranges[2] counts as neither in front nor behind; both tests compare local
+		// z with that zone's local z.
+		return !ranges[2].IsInRange(pos) && base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z;
+	}
+
+	public bool IsBehind(Vector3 pos)
+	{
+		return !ranges[2].IsInRange(pos) && base.transform.InverseTransformPoint(pos).z < ranges[2].transform.localPosition.z;
+	}
+
+	/// <summary>
+	/// Ids 3 and 5 share one rule; unlisted ids are never in shadow, id 0 always is.
+	/// </summary>
+	public bool InShadow(int id, Vector3 pos)
+	{
+		return id switch
+		{
+			0 => true, 
+			1 => base.transform.InverseTransformPoint(pos).z > -5f, 
+			3 => ranges[2].IsInRange(pos) || base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
+			5 => ranges[2].IsInRange(pos) || base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
+			_ => false, 
+		};
+	}
+}

@@ -1,0 +1,3 @@
+public class Tag {
+	public const string LAND_OBJ = "LandObj";
+}
