@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class ComponentExtension
 {
-	public static T ActiveGO<T>(this T com, bool active) where T : Component
+	public static T ActiveGO<T>(this T com, bool active = true) where T : Component
 	{
 		var go = com.gameObject;
 		if (go.activeInHierarchy != active)

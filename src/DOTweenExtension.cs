@@ -124,7 +124,7 @@ public static class DOTweenExtension
     }
 
 
-    public static Tweener DOScaleBig(this Transform trans, float duration)
+    public static Tweener DOScaleBig(this Transform trans, float duration = 0.4f)
     {
         // This grows from half size to full size, overshooting a little because of OutBack.
         return DOScaleNew(trans, 0.5f, 1f, duration).SetEase(Ease.OutBack);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class GameObjectExtension
 {
-    public static GameObject Active(this GameObject go, bool active)
+    public static GameObject Active(this GameObject go, bool active = true)
     {
         // This checks activeInHierarchy, not activeSelf, so an object under an inactive parent may
         // still get SetActive(true) on every call.

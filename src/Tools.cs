@@ -72,7 +72,7 @@ public static class Tools
     {
         return new Color(r * 0.003922f, g * 0.003922f, b * 0.003922f, a * 0.003922f);
     }
-    public static void ExecuteAction(Action action)
+    public static void ExecuteAction(this Action action)
     {
         if (action != null)
             action();

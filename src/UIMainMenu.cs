@@ -305,7 +305,7 @@ public class UIMainMenu : MonoBehaviour
         PlayShowAnim(0.35f);
     }
 
-    public void PlayShowAnim(float duration)
+    public void PlayShowAnim(float duration = 0.35f)
     {
         // Slides page dots and scenes up from below and the top corners in from the sides, taking
         // the same time as the loading cover.

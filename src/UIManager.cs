@@ -224,7 +224,7 @@ public class UIManager : SceneSingleton<UIManager> {
         }
     }
 
-    public void ShowUIAnim(Action onMid, Action onComplete)
+    public void ShowUIAnim(Action onMid, Action onComplete = null)
     {
         // Callbacks are set before activation so the animation can pick them up as it starts.
         uiAnim.onMid = onMid;
