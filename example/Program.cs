@@ -13,6 +13,8 @@ public static class Program {
 		Host.RunUntil(() => Host.loadedLevel != 0, 5f);
 		if (Host.loadedLevel == 1) {
 			PlayTutorial();
+		} else {
+			Console.WriteLine("== Launch: saved progress found, loading the main menu");
 		}
 		Host.RunUntil(() => Host.loadedLevel == 2, 10f);
 		Host.Run(1f);
@@ -41,7 +43,7 @@ public static class Program {
 		Player ninja = null;
 		bool landed = false;
 		string shown = "";
-		while (!ui.uiComplete.activeSelf) {
+		for (int i = 0; i < 20 && !ui.uiComplete.activeSelf; i++) {
 			Host.RunUntil(() => {
 				ninja = ninja ? ninja : Object.FindObjectOfType<Player>();
 				landed = landed || Scenes.Contact(ninja);
@@ -63,7 +65,7 @@ public static class Program {
 				Console.WriteLine("  release");
 			}
 		}
-		Console.WriteLine("Tutorial complete" + (landed ? ", the ninja landed" : "") + "; tap the button");
+		Console.WriteLine("Tutorial complete" + (landed ? (ninja.isLand ? ", the ninja landed on its feet" : ", the ninja crashed") : "") + "; tap the button");
 		ui.GotoMainMenu();
 	}
 
@@ -104,8 +106,9 @@ public static class Program {
 		}
 	}
 
-	// One jump through the stage's press area: press (squat), release (jump), press (tuck),
-	// release (land pose), the landing contact, then the result screen.
+	// One jump through the stage's press area with the tutorial's timing: press (squat) 0.88 s,
+	// release (jump), press (tuck) 1.06 s later for 0.6 s, release (land pose), the landing
+	// contact, then the result screen.
 	static void PlayLevel() {
 		UIManager ui = SceneSingleton<UIManager>.Instance;
 		UIGame game = ui.uiGame;
@@ -114,12 +117,12 @@ public static class Program {
 		Console.WriteLine("== Level " + game.levelDsp.text + ": gold " + game.goldNum.text + ", pass " + game.score1.text + ", perfect " + game.score2.text);
 		Player p = SceneSingleton<GameManager>.Instance.curPlayer;
 		Scenes.Press(ctrl, true);
-		Host.Run(0.5f);
+		Host.Run(0.88f);
 		Scenes.Press(ctrl, false);
-		Host.Run(0.6f);
+		Host.Run(1.06f);
 		Console.WriteLine("Press, release: jump (score " + game.score.text + ")");
 		Scenes.Press(ctrl, true);
-		Host.Run(1f);
+		Host.Run(0.6f);
 		Scenes.Press(ctrl, false);
 		Console.WriteLine("Press, release: tuck (" + game.flip.text + ", score " + game.score.text + ")");
 		Host.RunUntil(() => Scenes.Contact(p), 5f);

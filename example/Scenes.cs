@@ -80,9 +80,6 @@ public static class Scenes {
 			sd.transform.localPosition = new Vector3(i * 1280, 0, 0);
 			sd.levels = Kids<LevelDisplay>(sd.transform, "Level", 7);
 			Fill(sd);
-			foreach (LevelDisplay ld in sd.levels) {
-				Fill(ld);
-			}
 			menu.points[i].transform.localPosition = new Vector3(-330 + 60 * i, 0, 0);
 		}
 		Fill(menu);
@@ -139,6 +136,7 @@ public static class Scenes {
 		ui.uiSpin = Spin(ui.transform);
 		ui.uiBack = Add<UIBack>("UIBack", ui.transform);
 		ui.uiBack.medal1 = Add<UISprite>("medal1", ui.uiBack.transform).gameObject;
+		Fill(ui.uiBack);
 		Fill(ui);
 		Off(ui.uiGame.land);
 		Off(ui.uiExit, ui.uiStore, ui.uiFinal, ui.uiSkip, ui.uiBack, ui.uiVideo, ui.uiRate, ui.uiHint, ui.uiAnim, ui.uiLoading, ui.uiSpin);
@@ -147,8 +145,8 @@ public static class Scenes {
 		Add<Ctrl>("Ctrl", root, typeof(UISinglePress), typeof(BoxCollider));
 	}
 
-	// Target rings 3.2 m ahead of the spawn, where a straight jump comes down.
-	public static float RING_Z = 3.2f;
+	// Target rings 2.7 m ahead of the spawn, where a jump with the tutorial's timing comes down.
+	public const float RING_Z = 2.7f;
 
 	static Spawn NewSpawn(int i) {
 		Spawn s = Add<Spawn>("Spawn_" + (i + 1), null);
@@ -220,10 +218,10 @@ public static class Scenes {
 	// A ninja ragdoll as Player reads it: Bip001 > pelvis (thigh and spine hinges) > spine (upper
 	// arm hinges) > arms > forearm > hand; thighs (calf hinges) > calves (foot hinges) > feet.
 	// The pelvis weighs what its standing push of 20 N holds up.
-	public static float PELVIS_MASS = 20f / 9.81f;
-	public static float PELVIS_DRAG = 1f;
+	public const float PELVIS_MASS = 20f / 9.81f;
+	public const float PELVIS_DRAG = 0.3f;
 	// The feet sit a little behind the pelvis, so the push from the feet launches forward.
-	public static float FEET_BACK = 0.5f;
+	public const float FEET_BACK = 0.35f;
 
 	static GameObject Ninja(string name) {
 		GameObject root = new GameObject(name);
@@ -363,7 +361,6 @@ public static class Scenes {
 
 	static readonly Dictionary<Type, Type[]> sNeeds = new Dictionary<Type, Type[]> {
 		{ typeof(EffectGold), new Type[] { typeof(ParticleSystem) } },
-		{ typeof(TimeIgnoreEffect), new Type[] { typeof(ParticleSystem) } },
 		{ typeof(LandRange), new Type[] { typeof(MeshRenderer) } },
 		{ typeof(LevelDisplay), new Type[] { typeof(BoxCollider), typeof(EventTransmiter) } },
 		{ typeof(CameraFollow), new Type[] { typeof(Camera) } },
@@ -424,7 +421,7 @@ public static class Scenes {
 		foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance)) {
 			Type ft = f.FieldType;
 			object v = f.GetValue(c);
-			if (f.IsNotSerialized || f.IsInitOnly || v != null && (!(v is Object) || (Object)v)) {
+			if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || v != null && (!(v is Object) || (Object)v)) {
 				continue;
 			}
 			if (ft.IsArray) {

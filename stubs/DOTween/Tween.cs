@@ -42,12 +42,13 @@ namespace DG.Tweening {
 			return (object)o != null && !o;
 		}
 
+		// Like DOTween's safe mode, a failing callback doesn't stop the other tweens; the host records it.
 		internal static void Fire(TweenCallback cb) {
 			if (cb == null) return;
 			try {
 				cb();
 			} catch (System.Exception e) {
-				Debug.LogWarning("DOTween: an error inside a tween callback was silently taken care of > " + e);
+				Host.Error(e);
 			}
 		}
 

@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace UnityEngine {
@@ -88,8 +90,9 @@ namespace UnityEngine {
 				Host.mode = 2;
 				try {
 					if (comp || t.IsAssignableFrom(typeof(GameObject))) { g = new GameObject(); o = comp ? g.AddComponent(t) : g; }
-					else o = (Object)Activator.CreateInstance(t, true);
-				} catch (Exception) {} finally { Host.mode = m; }
+					else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) o = (Object)Activator.CreateInstance(t, true);
+					else if (!t.IsAbstract) o = (Object)RuntimeHelpers.GetUninitializedObject(t);
+				} finally { Host.mode = m; }
 			}
 			if ((object)o != null) o.name = path.Substring(path.LastIndexOf('/') + 1);
 			return cache[key] = o;
