@@ -116,13 +116,14 @@ public static class Scenes {
 		lm.loading = ul.transform;
 	}
 
-	// 4-15: a stage: six spawns with their target rings, the camera, shadow, UI and controls.
+	// 4-15: a stage: six spawns with their target rings (a 7th is the B test's final target), the
+	// camera, shadow, UI and controls.
 	static void Stage() {
 		Ground();
 		GameManager gm = Add<GameManager>("GameManager", null);
 		gm.cam = Add<CameraFollow>("Main Camera", null, typeof(Camera));
-		gm.spawns = new Spawn[6];
-		for (int i = 0; i < 6; i++) {
+		gm.spawns = new Spawn[7];
+		for (int i = 0; i < 7; i++) {
 			gm.spawns[i] = NewSpawn(i);
 		}
 		gm.shadow = Add<Shadow>("Shadow", null);
