@@ -39,6 +39,10 @@ public class UISkip : MonoBehaviour
 
     public void OnBtnSkipFreeClick()
     {
+        if (mPrefs)
+        {
+            mPrefs.UseSkipFree();
+        }
         Skip();
     }
 

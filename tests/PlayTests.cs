@@ -157,6 +157,7 @@ public class PlayTests : GameTest {
 		Host.Run(0.5f);
 		Assert.False(ui.uiSkip.gameObject.activeSelf);
 		Assert.Equal("1,0,0,0,0", PlayerPrefs.GetString("LevelInfo_0_1"));
+		Assert.Equal(0, PlayerPrefs.GetInt(PrefsKey.SKIP_FREE, 1));
 		Assert.Equal("1-2", ui.uiGame.levelDsp.text);
 		Assert.Equal(1, Game.curLevel);
 		Assert.True(ui.uiGame.btnSkip.activeSelf);
