@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace DG.Tweening {
 	public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack }
-	public enum LoopType { Restart, Yoyo }
+	public enum LoopType { Yoyo = 1 }
 	public enum RotateMode { Fast, LocalAxisAdd }
 	public delegate void TweenCallback();
 	public delegate T DOGetter<T>();
@@ -28,9 +28,6 @@ namespace DG.Tweening {
 		}
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) {
 			return Make(getter, setter, endValue, duration, (a, b, f) => (int)System.Math.Round(a + (b - a) * f), null);
-		}
-		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) {
-			return Make(getter, setter, endValue, duration, Vector3.LerpUnclamped, null);
 		}
 		public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) {
 			return Make(getter, setter, endValue, duration, Color.LerpUnclamped, null);

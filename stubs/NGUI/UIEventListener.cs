@@ -17,12 +17,6 @@ public class UIEventListener : MonoBehaviour {
 	void OnDragStart () { if (onDragStart != null) onDragStart(gameObject); }
 	void OnDrag (Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
 	void OnDragEnd () { if (onDragEnd != null) onDragEnd(gameObject); }
-
-	public static UIEventListener Get (GameObject go) {
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		if (listener == null) listener = go.AddComponent<UIEventListener>();
-		return listener;
-	}
 }
 
 public class UICamera : MonoBehaviour {

@@ -1,38 +1,17 @@
-// Stand-in for NGUI's UITweener, TweenPosition and TweenScale: linear tweens from `from` to `to` over duration, advanced in Update.
+// Stand-in for NGUI's UITweener, TweenPosition and TweenScale: linear tweens from `from` to `to` over duration, played once, advanced in Update.
 using UnityEngine;
 
 public class UITweener : MonoBehaviour {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 
-	[System.NonSerialized] bool mStarted = false;
-	[System.NonSerialized] float mStartTime = 0f;
 	[System.NonSerialized] float mFactor = 0f;
 	[System.NonSerialized] int mDir = 1;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
-
 	void Update () {
 		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
-		if (!mStarted) {
-			mStarted = true;
-			mStartTime = time + delay;
-		}
-		if (time < mStartTime) return;
-
 		mFactor += (duration > 0f ? dt / duration : 1000f) * mDir;
-		if (style == Style.Loop) {
-			while (mFactor > 1f) mFactor -= 1f;
-			while (mFactor < 0f) mFactor += 1f;
-		} else if (style == Style.PingPong) {
-			if (mFactor > 1f) { mFactor = 2f - mFactor; mDir = -mDir; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mDir = -mDir; }
-		} else if (mFactor > 1f || mFactor < 0f) {
+		if (mFactor > 1f || mFactor < 0f) {
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
 			enabled = false;
@@ -40,8 +19,6 @@ public class UITweener : MonoBehaviour {
 		}
 		Sample(mFactor, false);
 	}
-
-	void OnDisable () { mStarted = false; }
 
 	public void Sample (float factor, bool isFinished) { OnUpdate(factor, isFinished); }
 
@@ -55,7 +32,6 @@ public class UITweener : MonoBehaviour {
 	}
 
 	public void ResetToBeginning () {
-		mStarted = false;
 		mFactor = mDir < 0 ? 1f : 0f;
 		Sample(mFactor, false);
 	}

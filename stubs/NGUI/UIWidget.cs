@@ -1,4 +1,4 @@
-// Stand-in for NGUI's widgets (UIWidget, UIBasicSprite, UISprite, UILabel, UITexture) and their helpers: they hold what is set on them and draw nothing.
+// Stand-in for NGUI's widgets (UIWidget, UIBasicSprite, UISprite, UILabel, UITexture) and their helpers: they hold what is set on them (depth excepted) and draw nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,7 +6,6 @@ public class UIWidget : MonoBehaviour {
 	Color mColor = Color.white;
 	int mWidth = 100;
 	int mHeight = 100;
-	int mDepth = 0;
 	Material mMat;
 	Texture mTex;
 	Shader mShader;
@@ -18,9 +17,9 @@ public class UIWidget : MonoBehaviour {
 
 	public Color color { get { return mColor; } set { mColor = value; mChanged = true; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; mChanged = true; } }
-	public int width { get { return mWidth; } set { SetDimensions(value, mHeight); } }
-	public int height { get { return mHeight; } set { SetDimensions(mWidth, value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
+	public int width { get { return mWidth; } }
+	public int height { get { return mHeight; } }
+	public int depth { set { } }
 
 	public virtual Material material { get { return mMat; } set { mMat = value; } }
 	public virtual Texture mainTexture { get { return mTex; } set { mTex = value; mChanged = true; } }
@@ -62,7 +61,6 @@ public class UISprite : UIBasicSprite {
 	public UISpriteData GetAtlasSprite () {
 		if (string.IsNullOrEmpty(mSpriteName)) return null;
 		UISpriteData sd = new UISpriteData();
-		sd.name = mSpriteName;
 		sd.width = width;
 		sd.height = height;
 		return sd;
@@ -79,7 +77,6 @@ public class UITexture : UIWidget {
 }
 
 public class UISpriteData {
-	public string name;
 	public int width;
 	public int height;
 }

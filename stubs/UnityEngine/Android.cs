@@ -1,8 +1,6 @@
 // Stand-in for Unity's Android bridge (UnityEngine: AndroidJavaObject, AndroidJavaClass): there is no Java here; UnityPlayer.currentActivity is answered by AndroidActivity, any other object answers nothing.
-using System;
-
 namespace UnityEngine {
-	public class AndroidJavaObject : IDisposable {
+	public class AndroidJavaObject {
 		internal bool isActivity;
 
 		public AndroidJavaObject(string className, params object[] args) {
@@ -15,10 +13,7 @@ namespace UnityEngine {
 		public T Call<T>(string methodName, params object[] args) {
 			object r = isActivity ? AndroidActivity.Call(methodName, args) : null;
 			return r is T ? (T)r : default(T);
-		}
-
-		public void Dispose() { }
-	}
+		}	}
 
 	public class AndroidJavaClass : AndroidJavaObject {
 		string mClassName;

@@ -1,18 +1,12 @@
 // Stand-in for Unity's audio (UnityEngine: AudioSource, AudioClip): nothing is heard; a source keeps its clip, volume, loop and play state.
 namespace UnityEngine {
 	public class AudioClip : Object {
-		public float length;
-
-		public AudioClip() {
-		}
 	}
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		public int priority = 128;
 		public float time;
@@ -30,7 +24,5 @@ namespace UnityEngine {
 		}
 
 		public void Pause() { mPlaying = false; }
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

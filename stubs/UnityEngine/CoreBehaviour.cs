@@ -30,13 +30,10 @@ namespace UnityEngine {
 		}
 
 
-		public void Invoke (string m, float t) { InvokeRepeating(m, t, 0); }
-		public void InvokeRepeating (string m, float t, float rate) {
-			Host.invokes.Add(new Host.Inv { b = this, name = m, at = Host.time + t, rep = rate });
+		public void Invoke (string m, float t) {
+			Host.invokes.Add(new Host.Inv { b = this, name = m, at = Host.time + t });
 		}
-		public void CancelInvoke () { Host.Cancel(this, null); }
 		public void CancelInvoke (string m) { Host.Cancel(this, m); }
-		public bool IsInvoking (string m) { return Host.invokes.Exists(v => (object)v.b == this && v.name == m); }
 
 		public Coroutine StartCoroutine (IEnumerator e) {
 			if (!go.activeInHierarchy) {
@@ -48,35 +45,14 @@ namespace UnityEngine {
 			Host.Step(c);
 			return c;
 		}
-		public Coroutine StartCoroutine (string m, object v = null) {
-			Host.Msg x = Host.Method(GetType(), m);
-			IEnumerator e = x == null ? null : Host.Call(this, x, v) as IEnumerator;
-			if (e == null) return null;
-			Coroutine c = StartCoroutine(e);
-			if (c != null) c.name = m;
-			return c;
-		}
-		public void StopCoroutine (string m) { Host.StopCoroutines(this, c => c.name == m); }
-		public void StopCoroutine (IEnumerator e) { Host.StopCoroutines(this, c => c.e == e); }
 		public void StopCoroutine (Coroutine r) { Host.StopCoroutines(this, c => c == r); }
-		public void StopAllCoroutines () { Host.StopCoroutines(this, null); }
 	}
 
-	public class YieldInstruction {}
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour b;
 		internal IEnumerator e;
-		internal string name;
-		internal Coroutine parent;
 		internal bool done;
-		internal int kind, frame;	// kind 1: next frame / seconds, 2: fixed step, 3: end of frame, 4: nested coroutine
-		internal double until;
+		internal int frame;
 		internal Coroutine () {}
 	}
-	public sealed class WaitForSeconds : YieldInstruction {
-		internal float s;
-		public WaitForSeconds (float seconds) { s = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction {}
-	public sealed class WaitForFixedUpdate : YieldInstruction {}
 }

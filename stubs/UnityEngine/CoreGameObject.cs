@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object {
 		internal List<Component> comps = new List<Component>();
 		internal bool self = true, asset, keep;
@@ -22,13 +20,10 @@ namespace UnityEngine {
 			comps.Add(t);
 			if (!asset) Host.objects.Add(this);
 		}
-		public GameObject (string name, params Type[] types) : this(name) { foreach (Type x in types) AddComponent(x); }
 
 		public Transform transform { get { return t; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return self; } }
 		public bool activeInHierarchy { get { return self && ((object)t.p == null || t.p.go.activeInHierarchy); } }
-		public bool CompareTag (string s) { return tag == s; }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public void SetActive (bool v) {
@@ -93,18 +88,9 @@ namespace UnityEngine {
 		}
 		static T[] Cast<T> (Component[] a) { return Array.ConvertAll(a, c => (T)(object)c); }
 
-		public void SendMessage (string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string m, SendMessageOptions o) { SendMessage(m, null, o); }
-		public void SendMessage (string m, object v, SendMessageOptions o = SendMessageOptions.RequireReceiver) {
-			if (!Deliver(m, v) && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
-		}
-		public void BroadcastMessage (string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) {
-			if (!Broadcast(m, v) && o == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + m + " has no receiver!");
-		}
-		bool Broadcast (string m, object v) {
-			bool any = Deliver(m, v);
-			foreach (Transform x in t.ch.ToArray()) any |= x.go.Broadcast(m, v);
-			return any;
+		public void SendMessage (string m) { SendMessage(m, null); }
+		public void SendMessage (string m, object v) {
+			if (!Deliver(m, v)) Debug.LogError("SendMessage " + m + " has no receiver!");
 		}
 		bool Deliver (string m, object v) {
 			if (!activeInHierarchy) return false;
@@ -131,8 +117,7 @@ namespace UnityEngine {
 		internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag (string s) { return go.tag == s; }
+		public string tag { get { return go.tag; } }
 
 		public T GetComponent<T> () { return go.GetComponent<T>(); }
 		public T[] GetComponents<T> () { return go.GetComponents<T>(); }
@@ -141,9 +126,7 @@ namespace UnityEngine {
 		public T GetComponentInParent<T> () { return go.GetComponentInParent<T>(); }
 
 		public void SendMessage (string m) { go.SendMessage(m); }
-		public void SendMessage (string m, SendMessageOptions o) { go.SendMessage(m, o); }
-		public void SendMessage (string m, object v, SendMessageOptions o = SendMessageOptions.RequireReceiver) { go.SendMessage(m, v, o); }
-		public void BroadcastMessage (string m, object v = null, SendMessageOptions o = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(m, v, o); }
+		public void SendMessage (string m, object v) { go.SendMessage(m, v); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }

@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { DontSave = 4, HideAndDontSave = 13 }
 
 	public class Object {
 		static int ids;
@@ -19,8 +19,6 @@ namespace UnityEngine {
 			get { Component c = this as Component; return (object)c != null && (object)c.go != null ? c.go.n : n; }
 			set { Component c = this as Component; if ((object)c != null && (object)c.go != null) c.go.n = value; else n = value; }
 		}
-		public int GetInstanceID () { return id; }
-		public override string ToString () { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals (object o) { return base.Equals(o); }
 		public override int GetHashCode () { return id; }
 
@@ -36,7 +34,6 @@ namespace UnityEngine {
 			if ((object)o != null) Host.destroys.Add(new KeyValuePair<Object, double>(o, Host.time + t));
 		}
 		public static void DestroyImmediate (Object o) { Kill(o); }
-		public static void DestroyImmediate (Object o, bool allowDestroyingAssets) { Kill(o); }
 
 		public static void DontDestroyOnLoad (Object o) {
 			GameObject g = o as GameObject;
@@ -140,7 +137,7 @@ namespace UnityEngine {
 		}
 
 		static Dictionary<Type, FieldInfo[]> fields = new Dictionary<Type, FieldInfo[]>();
-		// Serialized fields as Unity copies them: public or [SerializeField] ones (all fields of the stand-ins), of serializable types.
+		// Serialized fields as Unity copies them: public ones (all fields of the stand-ins), of serializable types.
 		static FieldInfo[] Fields (Type t) {
 			FieldInfo[] r;
 			if (fields.TryGetValue(t, out r)) return r;
@@ -148,7 +145,7 @@ namespace UnityEngine {
 			for (Type x = t; x != typeof(MonoBehaviour) && x != typeof(Behaviour) && x != typeof(Component); x = x.BaseType)
 				foreach (FieldInfo f in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType)
-						&& (f.IsPublic || x.Assembly == typeof(Object).Assembly || f.IsDefined(typeof(SerializeField), false))) l.Add(f);
+						&& (f.IsPublic || x.Assembly == typeof(Object).Assembly)) l.Add(f);
 			return fields[t] = l.ToArray();
 		}
 		static bool Serializable (Type t) {

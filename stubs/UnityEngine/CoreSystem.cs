@@ -9,20 +9,18 @@ using System.Text;
 
 namespace UnityEngine {
 	public static class Time {
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeScale = 1, fixedDeltaTime = 0.02f;
 		public static int frameCount;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	// Keys come from Host.PressKey (down for one frame); taps reach NGUI as messages sent by the host.
 	public static class Input {
 		public static bool GetKeyDown (KeyCode k) { return Host.keys.Contains(k); }
-		public static bool GetKey (KeyCode k) { return Host.keys.Contains(k); }
 	}
 
 	public static class Application {
-		public static int loadedLevel { get { return Host.loadedLevel; } }
 		public static void LoadLevel (int n) { Host.pendingLevel = n; }
 		public static void Quit () {
 			Host.quit = true;
@@ -43,7 +41,7 @@ namespace UnityEngine {
 						string[] p = l.Split(' ');
 						if (p.Length < 3) continue;
 						string v = Uri.UnescapeDataString(p[2]);
-						d[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+						d[Uri.UnescapeDataString(p[0])] = p[1] == "i" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)v;
 					}
 				return d;
 			}
@@ -51,18 +49,15 @@ namespace UnityEngine {
 		static void Set (string k, object v) { D[k] = v; Save(); }
 		static T Get<T> (string k, T def) { object v; return D.TryGetValue(k, out v) && v is T ? (T)v : def; }
 		public static void SetInt (string k, int v) { Set(k, v); }
-		public static void SetFloat (string k, float v) { Set(k, v); }
 		public static void SetString (string k, string v) { Set(k, v); }
 		public static int GetInt (string k, int def = 0) { return Get(k, def); }
-		public static float GetFloat (string k, float def = 0) { return Get(k, def); }
 		public static string GetString (string k, string def = "") { return Get(k, def); }
 		public static bool HasKey (string k) { return D.ContainsKey(k); }
-		public static void DeleteKey (string k) { D.Remove(k); Save(); }
 		public static void DeleteAll () { D.Clear(); Save(); }
 		public static void Save () {
 			StringBuilder s = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in D)
-				s.Append(Uri.EscapeDataString(kv.Key)).Append(kv.Value is int ? " i " : kv.Value is float ? " f " : " s ")
+				s.Append(Uri.EscapeDataString(kv.Key)).Append(kv.Value is int ? " i " : " s ")
 					.Append(Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))).Append('\n');
 			File.WriteAllText(file, s.ToString());
 		}
@@ -71,7 +66,6 @@ namespace UnityEngine {
 	// Host-registered prefabs, text files under Resources/ next to the assembly, else a blank placeholder of the asked type.
 	public static class Resources {
 		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		public static Object Load (string path) { return Load(path, typeof(Object)); }
 		public static T Load<T> (string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load (string path, Type t) {
 			GameObject g = Host.Prefab(path);
@@ -102,15 +96,12 @@ namespace UnityEngine {
 	public class TextAsset : Object {
 		internal byte[] b = new byte[0];
 		public string text { get { return Encoding.UTF8.GetString(b).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return b; } }
 	}
 
 	public static class Debug {
 		public static bool isDebugBuild { get { return false; } }
-		public static void Log (object m) { Console.WriteLine(m); }
 		public static void LogWarning (object m) { Console.WriteLine("Warning: " + m); }
 		public static void LogError (object m) { Console.WriteLine("Error: " + m); }
-		public static void LogFormat (string f, params object[] a) { Log(string.Format(f, a)); }
 	}
 
 	public static class Screen {
@@ -126,7 +117,6 @@ namespace UnityEngine {
 		public static bool SupportsRenderTextureFormat (RenderTextureFormat f) { return true; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute {}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute {}
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute (float min, float max) {} }
 	public sealed class ExecuteInEditMode : Attribute {}

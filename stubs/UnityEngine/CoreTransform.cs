@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public Vector3 localScale { get; set; } = Vector3.one;
 
 		public Transform parent { get { return p; } set { SetParent(value, true); } }
-		public void SetParent (Transform t) { SetParent(t, true); }
 		public void SetParent (Transform t, bool worldPositionStays) {
 			Vector3 pos = position, s = lossyScale;
 			Quaternion rot = rotation;
@@ -54,7 +53,6 @@ namespace UnityEngine {
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint (Vector3 v) {
 			v = localRotation * Vector3.Scale(localScale, v) + localPosition;
@@ -65,7 +63,6 @@ namespace UnityEngine {
 			return Div(Quaternion.Inverse(localRotation) * (v - localPosition), localScale);
 		}
 		public Vector3 TransformDirection (Vector3 v) { return rotation * v; }
-		public void LookAt (Transform t) { LookAt(t.position); }
 		public void LookAt (Vector3 w) { rotation = Quaternion.LookRotation(w - position, Vector3.up); }
 
 		static Vector3 Div (Vector3 a, Vector3 b) {

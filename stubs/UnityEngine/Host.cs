@@ -1,6 +1,5 @@
 // Stand-in for Unity's player loop (UnityEngine), not Unity API: Host runs frames, scenes and prefabs for example/ and tests/.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -71,7 +70,7 @@ namespace UnityEngine {
 			time += Time.deltaTime;
 			utime += dt;
 			Time.time = (float)time;
-			Time.unscaledTime = Time.realtimeSinceStartup = (float)utime;
+			Time.unscaledTime = (float)utime;
 			keys = nextKeys;
 			nextKeys = new HashSet<KeyCode>();
 			Starts();
@@ -81,20 +80,18 @@ namespace UnityEngine {
 				Time.deltaTime = Time.fixedDeltaTime;
 				Each("FixedUpdate");
 				Rigidbody.SimulateAll(Time.fixedDeltaTime);
-				Resume(2);
 			}
 			Time.deltaTime = dt * Time.timeScale;
 			Starts();
 			Each("Update");
 			foreach (Inv v in invokes.ToArray()) {
 				if (v.off || time + 1e-5 < v.at) continue;
-				if (v.rep > 0) v.at += v.rep;
-				else { v.off = true; invokes.Remove(v); }
+				v.off = true;
+				invokes.Remove(v);
 				if (!Send(v.b, v.name, null)) Debug.LogError("Trying to Invoke method: " + v.b.GetType().Name + "." + v.name + " couldn't be called.");
 			}
-			Resume(1);
+			Resume();
 			Each("LateUpdate");
-			Resume(3);
 			for (int i; (i = destroys.FindIndex(d => d.Value <= time)) >= 0; ) {
 				Object o = destroys[i].Key;
 				destroys.RemoveAt(i);
@@ -127,7 +124,7 @@ namespace UnityEngine {
 			pendingLevel = -1;
 			loadedLevel = 0;
 			time = utime = fixedAcc = 0;
-			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.deltaTime = Time.unscaledDeltaTime = 0;
+			Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
 			Time.frameCount = 0;
@@ -165,12 +162,12 @@ namespace UnityEngine {
 			Console.WriteLine("Exception: " + e);
 		}
 
-		internal sealed class Inv { internal MonoBehaviour b; internal string name; internal double at; internal float rep; internal bool off; }
+		internal sealed class Inv { internal MonoBehaviour b; internal string name; internal double at; internal bool off; }
 		internal static void Cancel (MonoBehaviour b, string name) {
 			invokes.RemoveAll(v => (object)v.b == b && (name == null || v.name == name) && (v.off = true));
 		}
 
-		// Coroutines: run to the next yield, then wait as the yielded value says.
+		// Coroutines: run to the next yield, then wait for the next frame.
 		internal static void Step (Coroutine c) {
 			bool more;
 			try { more = c.e.MoveNext(); } catch (Exception e) { Error(e); more = false; }
@@ -178,24 +175,13 @@ namespace UnityEngine {
 			if (!more) {
 				c.done = true;
 				coroutines.Remove(c);
-				Coroutine p = c.parent;
-				if (p != null && !p.done) Step(p);
 				return;
 			}
-			object y = c.e.Current;
-			c.kind = 1;
 			c.frame = Time.frameCount;
-			c.until = 0;
-			Coroutine n = y as Coroutine;
-			if (y is IEnumerator) n = c.b.StartCoroutine((IEnumerator)y);
-			if (y is WaitForSeconds) c.until = time + ((WaitForSeconds)y).s;
-			else if (y is WaitForFixedUpdate) c.kind = 2;
-			else if (y is WaitForEndOfFrame) c.kind = 3;
-			else if (n != null && !n.done) { c.kind = 4; n.parent = c; }
 		}
-		static void Resume (int k) {
+		static void Resume () {
 			foreach (Coroutine c in coroutines.ToArray())
-				if (!c.done && c.kind == k && (k != 1 || Time.frameCount > c.frame && time + 1e-5 >= c.until)) Step(c);
+				if (!c.done && Time.frameCount > c.frame) Step(c);
 		}
 		internal static void StopCoroutines (MonoBehaviour b, Predicate<Coroutine> f) {
 			coroutines.RemoveAll(c => (object)c.b == b && (f == null || f(c)) && (c.done = true));

@@ -7,48 +7,27 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Abs (float f) { return Math.Abs(f); }
 		public static int Abs (int i) { return Math.Abs(i); }
 		public static float Min (float a, float b) { return a < b ? a : b; }
-		public static int Min (int a, int b) { return a < b ? a : b; }
 		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static int Max (int a, int b) { return a > b ? a : b; }
 		public static float Clamp (float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static int Clamp (int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01 (float v) { return Clamp(v, 0, 1); }
-		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
 
-		public static float Sin (float f) { return (float)Math.Sin(f); }
 		public static float Cos (float f) { return (float)Math.Cos(f); }
-		public static float Acos (float f) { return (float)Math.Acos(f); }
-		public static float Atan2 (float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt (float f) { return (float)Math.Sqrt(f); }
 		public static float Pow (float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp (float f) { return (float)Math.Exp(f); }
 
 		public static float Floor (float f) { return (float)Math.Floor(f); }
-		public static float Round (float f) { return (float)Math.Round(f); }
 		public static int FloorToInt (float f) { return (int)Math.Floor(f); }
 		public static int CeilToInt (float f) { return (int)Math.Ceiling(f); }
 		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float LerpUnclamped (float a, float b, float t) { return a + (b - a) * t; }
-		public static float InverseLerp (float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0; }
-		public static float MoveTowards (float cur, float target, float maxDelta) {
-			return Math.Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
-		}
 		public static float Repeat (float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
-		public static float PingPong (float t, float length) { t = Repeat(t, length * 2); return length - Abs(t - length); }
-		public static float DeltaAngle (float cur, float target) { float d = Repeat(target - cur, 360); return d > 180 ? d - 360 : d; }
-		public static float LerpAngle (float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
-		public static bool Approximately (float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-		}
 
 		public static int ClosestPowerOfTwo (int v) {
 			if (v <= 0)
@@ -63,21 +42,13 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random rng = new System.Random();
-		static int mSeed;
 
 		public static int seed {
-			get { return mSeed; }
-			set { mSeed = value; rng = new System.Random(value); }
+			set { rng = new System.Random(value); }
 		}
-
-		// 0..1 inclusive.
-		public static float value { get { return (float)(rng.Next(0x1000001) / (double)0x1000000); } }
 
 		// Max exclusive.
 		public static int Range (int min, int max) { return max > min ? rng.Next(min, max) : min; }
-
-		// Max inclusive.
-		public static float Range (float min, float max) { return min + (max - min) * value; }
 	}
 
 	public struct LayerMask {
@@ -86,8 +57,6 @@ namespace UnityEngine {
 		static readonly System.Collections.Generic.List<string> userNames = new System.Collections.Generic.List<string>();
 
 		int mMask;
-
-		public int value { get { return mMask; } set { mMask = value; } }
 
 		public static implicit operator int (LayerMask m) { return m.mMask; }
 		public static implicit operator LayerMask (int i) { LayerMask m = new LayerMask(); m.mMask = i; return m; }
@@ -101,12 +70,6 @@ namespace UnityEngine {
 			if (!userNames.Contains(name))
 				userNames.Add(name);
 			return 8 + userNames.IndexOf(name);
-		}
-
-		public static string LayerToName (int layer) {
-			if (layer >= 0 && layer < names.Length)
-				return names[layer] ?? "";
-			return layer >= 8 && layer - 8 < userNames.Count ? userNames[layer - 8] : "";
 		}
 
 		public static int GetMask (params string[] layerNames) {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's maths types (UnityEngine): Quaternion, Matrix4x4. Left-handed, degrees,
 // Euler order ZXY (Euler(x, y, z) rotates about Z, then X, then Y).
-#pragma warning disable 660, 661
 using System;
 
 namespace UnityEngine {
@@ -39,7 +38,6 @@ namespace UnityEngine {
 					ez = m12 < 0 ? ey - Math.Atan2(m01, m00) : Math.Atan2(-m01, m00) - ey;
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap (double rad) {
@@ -94,11 +92,6 @@ namespace UnityEngine {
 			return AngleAxis(angle, axis);
 		}
 
-		public static float Angle (Quaternion a, Quaternion b) {
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1);
-			return d > 0.999999f ? 0 : (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion Slerp (Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Quaternion SlerpUnclamped (Quaternion a, Quaternion b, float t) {
 			float d = Dot(a, b);
@@ -113,17 +106,11 @@ namespace UnityEngine {
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
 
-		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Quaternion LerpUnclamped (Quaternion a, Quaternion b, float t) {
 			if (Dot(a, b) < 0)
 				t = -t;
 			float u = 1 - Math.Abs(t);
 			return Normalize(new Quaternion(a.x * u + b.x * t, a.y * u + b.y * t, a.z * u + b.z * t, a.w * u + b.w * t));
-		}
-
-		public static Quaternion RotateTowards (Quaternion from, Quaternion to, float maxDegreesDelta) {
-			float angle = Angle(from, to);
-			return angle == 0 ? to : SlerpUnclamped(from, to, Math.Min(1, maxDegreesDelta / angle));
 		}
 
 		static Quaternion Normalize (Quaternion q) {
@@ -144,11 +131,6 @@ namespace UnityEngine {
 			Vector3 t = 2 * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		public static bool operator == (Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator != (Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override string ToString () { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Matrix4x4 {
@@ -189,24 +171,6 @@ namespace UnityEngine {
 			Matrix4x4 m = new Matrix4x4();
 			m.m00 = s.x; m.m11 = s.y; m.m22 = s.z; m.m33 = 1;
 			return m;
-		}
-
-		public static Matrix4x4 TRS (Vector3 pos, Quaternion q, Vector3 s) {
-			Matrix4x4 m = identity;
-			Vector3 r = q * Vector3.right * s.x, u = q * Vector3.up * s.y, f = q * Vector3.forward * s.z;
-			m.m00 = r.x; m.m10 = r.y; m.m20 = r.z;
-			m.m01 = u.x; m.m11 = u.y; m.m21 = u.z;
-			m.m02 = f.x; m.m12 = f.y; m.m22 = f.z;
-			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z;
-			return m;
-		}
-
-		public Vector3 MultiplyPoint3x4 (Vector3 p) {
-			return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		public Vector3 MultiplyVector (Vector3 v) {
-			return new Vector3(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		public static Matrix4x4 operator * (Matrix4x4 a, Matrix4x4 b) {

@@ -2,10 +2,10 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1 }
 
 	[System.Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32 }
 
 	public class Physics {
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -29,7 +29,6 @@ namespace UnityEngine {
 		public float maxAngularVelocity = 7f;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool useGravity = true;
 		public bool isKinematic;
 		public RigidbodyConstraints constraints;
 		Vector3 mDv;	// velocity change from forces and impulses, applied at the next step
@@ -43,21 +42,10 @@ namespace UnityEngine {
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation {
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
-		public void MovePosition(Vector3 pos) { position = pos; }
-
-		public void MoveRotation(Quaternion rot) { rotation = rot; }
-
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
 			switch (mode) {
 			case ForceMode.Force: mDv += force * (Time.fixedDeltaTime / mass); break;
-			case ForceMode.Acceleration: mDv += force * Time.fixedDeltaTime; break;
 			case ForceMode.Impulse: mDv += force / mass; break;
-			default: mDv += force; break;
 			}
 		}
 
@@ -73,7 +61,7 @@ namespace UnityEngine {
 
 		void Step(float dt) {
 			Vector3 v = velocity + mDv;
-			if (useGravity) v += Physics.gravity * dt;
+			v += Physics.gravity * dt;
 			v = v * (1f / (1f + drag * dt));
 			Vector3 w = angularVelocity * (1f / (1f + angularDrag * dt));
 			int c = (int)constraints;

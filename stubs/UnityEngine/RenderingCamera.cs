@@ -2,12 +2,12 @@
 using System;
 
 namespace UnityEngine {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2 }
 
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0 }
 
 	[Flags]
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+	public enum DepthTextureMode { Depth = 1, DepthNormals = 2 }
 
 	public class Camera : Behaviour {
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
@@ -24,7 +24,6 @@ namespace UnityEngine {
 		public RenderTexture targetTexture;
 		public DepthTextureMode depthTextureMode;
 		public Matrix4x4 projectionMatrix;
-		public Shader replacementShader;
 		float mAspect;
 
 		public int pixelWidth {
@@ -46,9 +45,7 @@ namespace UnityEngine {
 
 		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.Scale(new Vector3(1f, 1f, 1f)); }
 
-		public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; }
-
-		public void Render() { }
+		public void SetReplacementShader(Shader shader, string replacementTag) { }
 
 		// Half the view's height at distance z in front of the camera.
 		float HalfHeight(float z) {
@@ -60,20 +57,11 @@ namespace UnityEngine {
 			float h = HalfHeight(p.z);
 			return new Vector3((p.x / (h * aspect) + 1f) * 0.5f * pixelWidth, (p.y / h + 1f) * 0.5f * pixelHeight, p.z);
 		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position) {
-			float h = HalfHeight(position.z);
-			float x = (position.x / pixelWidth * 2f - 1f) * h * aspect;
-			float y = (position.y / pixelHeight * 2f - 1f) * h;
-			return transform.TransformPoint(new Vector3(x, y, position.z));
-		}
 	}
 
 	public class Projector : Behaviour {
 		public bool orthographic;
 		public float orthoGraphicSize = 10f;
-		public float fieldOfView = 60f;
-		public float aspectRatio = 1f;
 		public float nearClipPlane = 0.1f;
 		public float farClipPlane = 100f;
 		public int ignoreLayers;

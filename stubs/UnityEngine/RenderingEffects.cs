@@ -1,26 +1,17 @@
-// Stand-in for Unity's particles and animation (UnityEngine: ParticleSystem, Animator): nothing is emitted or animated; they keep their play state, particles and parameters.
-using System.Collections.Generic;
-
+// Stand-in for Unity's particles and animation (UnityEngine: ParticleSystem, Animator): nothing is emitted or animated; a particle system keeps its play state and particles.
 namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public struct Particle {
 			public Vector3 position;
-			public Vector3 velocity;
-			public float lifetime;
 		}
 
 		public int maxParticles = 1000;
-		public bool loop = true;
-		public bool playOnAwake = true;
-		public float playbackSpeed = 1f;
-		public float duration = 5f;
 		public float time;
 		Particle[] mParticles = new Particle[0];
 		bool mPlaying;
 		bool mPaused;
 
 		public bool isPlaying { get { return mPlaying; } }
-		public bool isPaused { get { return mPaused; } }
 		public bool isStopped { get { return !mPlaying && !mPaused; } }
 		public int particleCount { get { return mParticles.Length; } }
 
@@ -37,13 +28,6 @@ namespace UnityEngine {
 
 		public void Stop(bool withChildren = true) {
 			foreach (ParticleSystem p in Systems(withChildren)) p.mPlaying = p.mPaused = false;
-		}
-
-		public void Pause(bool withChildren = true) {
-			foreach (ParticleSystem p in Systems(withChildren)) {
-				p.mPaused = p.mPaused || p.mPlaying;
-				p.mPlaying = false;
-			}
 		}
 
 		public void Clear(bool withChildren = true) {
@@ -76,15 +60,6 @@ namespace UnityEngine {
 	}
 
 	public class Animator : Behaviour {
-		public float speed = 1f;
-		public string playing;
-		Dictionary<string, object> mParams = new Dictionary<string, object>();
-
-		public void SetTrigger(string name) { mParams[name] = true; }
-		public void SetBool(string name, bool value) { mParams[name] = value; }
-		public bool GetBool(string name) { object o; return mParams.TryGetValue(name, out o) && (bool)o; }
-		public void SetFloat(string name, float value) { mParams[name] = value; }
-		public float GetFloat(string name) { object o; return mParams.TryGetValue(name, out o) ? (float)o : 0f; }
-		public void Play(string stateName) { playing = stateName; }
+		public void SetTrigger(string name) { }
 	}
 }

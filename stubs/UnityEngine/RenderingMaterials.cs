@@ -1,13 +1,12 @@
-// Stand-in for Unity's renderers, materials, shaders and textures (UnityEngine): nothing is drawn; they hold what is set on them.
+// Stand-in for Unity's renderers, materials, shaders and textures (UnityEngine): nothing is drawn; they hold what is set on them, but material and shader property values are dropped.
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum FilterMode { Bilinear = 1 }
 
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, RGB565 = 4, ARGB4444 = 5, ARGB1555 = 6, Default = 7 }
+	public enum RenderTextureFormat { ARGB32 = 0, ARGB1555 = 6, Default = 7 }
 
 	public class Renderer : Component {
-		public bool enabled = true;
 		public Material sharedMaterial;
 		[System.NonSerialized] Material mInstance;
 
@@ -32,7 +31,6 @@ namespace UnityEngine {
 
 	public class Shader : Object {
 		static Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-		internal static Dictionary<string, object> globals = new Dictionary<string, object>();
 
 		internal Shader(string shaderName) {
 			name = shaderName;
@@ -49,11 +47,10 @@ namespace UnityEngine {
 			return s;
 		}
 
-		public static void SetGlobalColor(string propertyName, Color color) { globals[propertyName] = color; }
+		public static void SetGlobalColor(string propertyName, Color color) { }
 	}
 
 	public class Material : Object {
-		Dictionary<string, object> mProps = new Dictionary<string, object>();
 		public Shader shader;
 		public int renderQueue = 2000;
 
@@ -65,7 +62,6 @@ namespace UnityEngine {
 			shader = source.shader;
 			renderQueue = source.renderQueue;
 			name = source.name;
-			mProps = new Dictionary<string, object>(source.mProps);
 		}
 
 		// Unity 4's material from shader source text; only the shader's name is read from it.
@@ -74,38 +70,16 @@ namespace UnityEngine {
 			shader = new Shader(a > 0 ? contents.Substring(a, contents.IndexOf('"', a) - a) : contents);
 		}
 
-		T Get<T>(string n, T d) {
-			object o;
-			return mProps.TryGetValue(n, out o) ? (T)o : d;
-		}
-
-		public Color color {
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture {
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
-		public void SetFloat(string propertyName, float value) { mProps[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetColor(string propertyName, Color value) { mProps[propertyName] = value; }
-		public Color GetColor(string propertyName) { return Get(propertyName, new Color(1f, 1f, 1f, 1f)); }
-		public void SetTexture(string propertyName, Texture value) { mProps[propertyName] = value; }
-		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-		public void SetVector(string propertyName, Vector4 value) { mProps[propertyName] = value; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, new Vector4(0f, 0f, 0f, 0f)); }
+		public void SetFloat(string propertyName, float value) { }
+		public void SetColor(string propertyName, Color value) { }
+		public void SetTexture(string propertyName, Texture value) { }
+		public void SetVector(string propertyName, Vector4 value) { }
 	}
 
 	public class Texture : Object {
 		public int width;
 		public int height;
 		public FilterMode filterMode = FilterMode.Bilinear;
-
-		public Texture() {
-		}
 	}
 
 	public class Texture2D : Texture {
@@ -116,7 +90,6 @@ namespace UnityEngine {
 	}
 
 	public class RenderTexture : Texture {
-		public int depth;
 		public RenderTextureFormat format;
 		public bool useMipMap;
 
@@ -126,7 +99,6 @@ namespace UnityEngine {
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) {
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 			this.format = format;
 		}
 
