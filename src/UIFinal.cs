@@ -248,6 +248,9 @@ public class UIFinal : MonoBehaviour
 				// This changes li before the unlock check further down, so that check sees the
 				// score from this run.
 				li.SetMaxScore(sc);
+				if (mPrefs) {
+					mPrefs.UpdateCurLevelInfo();
+				}
 				best.SetText("BEST:  " + sc);
 				
 				if (sc >= level.score2 && maxScroe > 0) {

@@ -373,6 +373,7 @@ public class PlayTests : GameTest {
 			Host.Run(5f);
 			Assert.Equal(sprites[i], f.level.spriteName);
 			Assert.Equal(gold[i], Prefs.gold);
+			Assert.Contains("," + scores[i] + ",", PlayerPrefs.GetString("LevelInfo_0_0"));
 			Assert.Equal(i >= 2, f.newBest.activeSelf);
 			Assert.Equal(i >= 2, Prefs.levelInfos[0, 1].hasUnlocked);
 			f.Back();
