@@ -170,10 +170,10 @@ public static class Scenes {
 	static UIFinal Final(Transform parent) {
 		UIFinal f = Add<UIFinal>("UIFinal", parent);
 		f.levels = Kids<Transform>(f.transform, "level", 2);
-		f.missions = Objects(Kids<Transform>(f.transform, "mission", 3));
+		f.missions = Kids<Transform>(f.transform, "mission", 3).ToGOList().ToArray();
 		f.missionTexts = Kids<UILabel>(f.transform, "missionText", 3);
-		f.completes = Objects(Kids<Transform>(f.transform, "complete", 3));
-		f.unCompletes = Objects(Kids<Transform>(f.transform, "unComplete", 3));
+		f.completes = Kids<Transform>(f.transform, "complete", 3).ToGOList().ToArray();
+		f.unCompletes = Kids<Transform>(f.transform, "unComplete", 3).ToGOList().ToArray();
 		f.levelTweens = Kids<TweenScale>(f.transform, "levelTween", 2);
 		f.starTweens = Kids<UISprite>(f.transform, "star", 2, typeof(TweenPosition));
 		f.starParticles = Kids<ParticleSystem>(f.transform, "starParticle", 2);
@@ -393,10 +393,6 @@ public static class Scenes {
 			arr[i] = Fill(Add<T>(prefix + (i + 1), parent, extra));
 		}
 		return arr;
-	}
-
-	static GameObject[] Objects(Transform[] ts) {
-		return Array.ConvertAll(ts, t => t.gameObject);
 	}
 
 	// Adds t with what it needs beside it; Transform and components already there are returned.

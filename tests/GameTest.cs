@@ -5,8 +5,9 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Every test starts from a fresh host with the example's scenes and prefabs, empty prefs and the
-// activity's knobs at their defaults, and fails if a script threw on the way.
+// Every test starts from a fresh host with the example's scenes and prefabs, empty prefs, no ad
+// callbacks left from an earlier test and the activity's knobs at their defaults, and fails if a
+// script threw on the way.
 public abstract class GameTest : IDisposable {
 	static bool sRegistered;
 
@@ -16,6 +17,8 @@ public abstract class GameTest : IDisposable {
 			sRegistered = true;
 		}
 		Host.Reset();
+		Platform.interstitialAdClosed = null;
+		Platform.videoAdsClosed = null;
 		AndroidActivity.calls.Clear();
 		AndroidActivity.testType = 0;
 	}
@@ -26,6 +29,7 @@ public abstract class GameTest : IDisposable {
 
 	protected static PrefsManager Prefs { get { return GlobalSingleton<PrefsManager>.Instance; } }
 	protected static GameMain Main { get { return GlobalSingleton<GameMain>.Instance; } }
+	protected static GameManager Game { get { return SceneSingleton<GameManager>.Instance; } }
 
 	// Boots scene 0; unless it is the first launch the tutorial is marked as seen, so the game
 	// goes through the loading scene to the main menu.
@@ -41,6 +45,11 @@ public abstract class GameTest : IDisposable {
 	// Launches to the main menu, then enters the stage scene of a level as the level button does.
 	protected static UIManager EnterLevel(int scene, int level) {
 		Launch();
+		return Enter(scene, level);
+	}
+
+	// Enters the stage scene of a level from the scene the game is in.
+	protected static UIManager Enter(int scene, int level) {
 		Main.EnterLevel(scene, level);
 		Assert.True(Host.RunUntil(() => Host.loadedLevel == scene + 4 && SceneSingleton<UIManager>.Instance, 10f));
 		Host.Run(0.5f);
@@ -49,10 +58,17 @@ public abstract class GameTest : IDisposable {
 
 	protected static GameObject Ctrl { get { return Object.FindObjectOfType<Ctrl>().gameObject; } }
 
+	// A swipe over a widget: drag start, one move by dx, drag end.
+	protected static void Drag(GameObject on, float dx) {
+		on.SendMessage("OnDragStart");
+		on.SendMessage("OnDrag", new Vector2(dx, 0f));
+		on.SendMessage("OnDragEnd");
+	}
+
 	// A jump through the stage's press area with the tutorial's timing: squat, jump, tuck, land
 	// pose, then the landing contact; true when the ninja came down on its feet.
 	protected static bool Jump(float squat = 0.88f, float air = 1.06f, float tuck = 0.6f) {
-		Player p = SceneSingleton<GameManager>.Instance.curPlayer;
+		Player p = Game.curPlayer;
 		Scenes.Press(Ctrl, true);
 		Host.Run(squat);
 		Scenes.Press(Ctrl, false);

@@ -38,14 +38,6 @@ public class LaunchMenuTests : GameTest {
 		return ui.hint.activeSelf && ui.hint1.gameObject.activeSelf && ui.hint1.text == text;
 	}
 
-	// A swipe over the level select, started on a level button.
-	static void Swipe(GameObject on, float dx) {
-		on.SendMessage("OnDragStart");
-		on.SendMessage("OnDrag", new Vector2(dx, 0f));
-		on.SendMessage("OnDragEnd");
-		Host.Run(0.5f);
-	}
-
 	static void Restart() {
 		Host.Reset(true);
 		AndroidActivity.calls.Clear();
@@ -146,10 +138,12 @@ public class LaunchMenuTests : GameTest {
 
 		// Saved stage 1 is shown; the locked stage 3 page can't be reached.
 		Assert.Equal("fanyedian01", menu.points[1].spriteName);
-		Swipe(pages[1].levels[0].gameObject, -200f);
+		Drag(pages[1].levels[0].gameObject, -200f);
+		Host.Run(0.5f);
 		Assert.Equal("fanyedian01", menu.points[1].spriteName);
 		Assert.Equal(-1280f, menu.scenes.localPosition.x, 1);
-		Swipe(pages[1].levels[0].gameObject, 200f);
+		Drag(pages[1].levels[0].gameObject, 200f);
+		Host.Run(0.5f);
 		Assert.Equal("fanyedian01", menu.points[0].spriteName);
 		Assert.Equal(0f, menu.scenes.localPosition.x, 1);
 		menu.dragger.SendMessage("OnDrag", new Vector2(100f, 0f));
@@ -301,8 +295,6 @@ public class LaunchMenuTests : GameTest {
 
 	[Fact]
 	public void GameMain_AdPacing() {
-		Platform.interstitialAdClosed = null;
-		Platform.videoAdsClosed = null;
 		Launch();
 		for (int i = 0; i < 4; i++) {
 			Main.AddStopCount();

@@ -23,7 +23,7 @@ public class PiecesTests : GameTest {
 	public void Job21_StageScenePieces() {
 		AndroidActivity.testType = 2;
 		UIManager ui = EnterLevel(0, 0);
-		GameManager gm = SceneSingleton<GameManager>.Instance;
+		GameManager gm = Game;
 		Player p = gm.curPlayer;
 
 		// Camera, shadow and the spawn's follower sit on the current ninja.
@@ -293,9 +293,7 @@ public class PiecesTests : GameTest {
 		foreach (string n in new string[] { "Card", "Area" }) {
 			GameObject go = GameObject.Find(n);
 			Scenes.Tap(go);
-			go.SendMessage("OnDragStart");
-			go.SendMessage("OnDrag", new Vector2(5f, 0f));
-			go.SendMessage("OnDragEnd");
+			Drag(go, 5f);
 		}
 		Assert.Equal(new string[] {
 			"press True Card", "press False Card", "click Card", "dragStart Card", "drag 5 Card", "dragEnd Card",

@@ -6,8 +6,6 @@ using Xunit;
 // they rest on: unlock order, saved level info, score tiers, mission checks, final-round counting.
 public class PlayTests : GameTest {
 
-	static GameManager Game { get { return SceneSingleton<GameManager>.Instance; } }
-
 	// Sets a finished jump's outcome on the current ninja, as Player keeps it.
 	static void Shape(int flips, float mul, bool land) {
 		Set("mFlipCount", flips);
@@ -266,16 +264,12 @@ public class PlayTests : GameTest {
 		Assert.True(m.IsMissionSuccess(2));
 		Assert.False(m.IsMissionSuccess(1));
 
-		Main.EnterLevel(2, 0);
-		Assert.True(Host.RunUntil(() => Host.loadedLevel == 6 && Game, 10f));
-		Host.Run(0.5f);
+		Enter(2, 0);
 		m = Game.GetComponent<SpecialMission>();
 		Assert.False(m.IsMissionSuccess(1));
 		Game.HeadShot();
 		Assert.True(m.IsMissionSuccess(1));
-		Main.EnterLevel(0, 0);
-		Assert.True(Host.RunUntil(() => Host.loadedLevel == 4 && Game, 10f));
-		Host.Run(0.5f);
+		Enter(0, 0);
 		m = Game.GetComponent<SpecialMission>();
 		Shape(1, 1f, true);
 		Assert.True(m.IsMissionSuccess(1));
@@ -380,10 +374,7 @@ public class PlayTests : GameTest {
 		}
 		Assert.Equal(50, Prefs.levelInfos[0, 0].maxScore);
 
-		Main.EnterLevel(0, 1);
-		Assert.True(Host.RunUntil(() => Host.loadedLevel == 4 && Game, 10f));
-		Host.Run(0.5f);
-		ui = SceneSingleton<UIManager>.Instance;
+		ui = Enter(0, 1);
 		for (int i = 0; i < 2; i++) {
 			ui.ShowUIFinal(true);
 			Host.Run(5f);

@@ -75,10 +75,7 @@ public class ShopTests : GameTest {
 		float y = plane.localEulerAngles.y;
 		ch.character.gameObject.SendMessage("OnDrag", new Vector2(-30f, 0f));
 		Assert.Equal(Mathf.Repeat(y + 30f, 360f), plane.localEulerAngles.y, 2);
-		GameObject bg = ch.scrollBg.gameObject;
-		bg.SendMessage("OnDragStart");
-		bg.SendMessage("OnDrag", new Vector2(-200f, 0f));
-		bg.SendMessage("OnDragEnd");
+		Drag(ch.scrollBg.gameObject, -200f);
 		Host.Run(0.5f);
 		Assert.Equal("fanye02", ch.points[1].spriteName);
 		Assert.Equal("fanye01", ch.points[0].spriteName);
@@ -204,7 +201,7 @@ public class ShopTests : GameTest {
 	[Fact]
 	public void Job15_RatePrompt() {
 		UIManager ui = EnterLevel(0, 6);
-		GameManager gm = SceneSingleton<GameManager>.Instance;
+		GameManager gm = Game;
 		ui.uiHint.OnBtnOKClick();
 		for (int i = 0; i < 6; i++) {
 			Player p = gm.curPlayer;
@@ -235,10 +232,7 @@ public class ShopTests : GameTest {
 		Assert.Equal("30", Menu.gold.text);
 		Assert.Equal(30, PlayerPrefs.GetInt(PrefsKey.GOLD));
 
-		Main.EnterLevel(0, 0);
-		Assert.True(Host.RunUntil(() => Host.loadedLevel == 4 && SceneSingleton<UIManager>.Instance, 10f));
-		Host.Run(0.5f);
-		UIManager ui = SceneSingleton<UIManager>.Instance;
+		UIManager ui = Enter(0, 0);
 		Assert.Equal("30", ui.uiGame.goldNum.text);
 		Prefs.AddGold(5);
 		Host.Run(0.5f);

@@ -8,7 +8,6 @@ public class UIWidget : MonoBehaviour {
 	int mHeight = 100;
 	Material mMat;
 	Texture mTex;
-	Shader mShader;
 
 	public bool fillGeometry = true;
 	[System.NonSerialized] public bool mChanged = true;
@@ -28,9 +27,7 @@ public class UIWidget : MonoBehaviour {
 	public virtual Shader shader {
 		get {
 			Material m = material;
-			if (m != null) return m.shader;
-			if (mShader == null) mShader = Shader.Find("Unlit/Transparent Colored");
-			return mShader;
+			return m != null ? m.shader : Shader.Find("Unlit/Transparent Colored");
 		}
 	}
 

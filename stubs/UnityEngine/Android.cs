@@ -13,7 +13,8 @@ namespace UnityEngine {
 		public T Call<T>(string methodName, params object[] args) {
 			object r = isActivity ? AndroidActivity.Call(methodName, args) : null;
 			return r is T ? (T)r : default(T);
-		}	}
+		}
+	}
 
 	public class AndroidJavaClass : AndroidJavaObject {
 		string mClassName;

@@ -22,13 +22,12 @@ namespace UnityEngine {
 		internal void Wake () {
 			if (dead || go.asset || Host.mode != 0) return;
 			if (!awoken && go.activeInHierarchy) { awoken = true; Host.Send(this, "Awake", null); }
-			bool w = awoken && en && !dead && go.activeInHierarchy;
+			bool w = awoken && en && go.activeInHierarchy;
 			if (w == on) return;
 			on = w;
 			if (!go.activeInHierarchy) Host.StopCoroutines(this, null);
 			Host.Send(this, w ? "OnEnable" : "OnDisable", null);
 		}
-
 
 		public void Invoke (string m, float t) {
 			Host.invokes.Add(new Host.Inv { b = this, name = m, at = Host.time + t });

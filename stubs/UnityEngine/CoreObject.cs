@@ -41,17 +41,15 @@ namespace UnityEngine {
 			if ((object)g != null) g.transform.root.gameObject.keep = true;
 		}
 
-		public static Object FindObjectOfType (Type t) { Object[] a = FindObjectsOfType(t); return a.Length > 0 ? a[0] : null; }
-		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType (Type t) {
-			List<Object> l = new List<Object>();
+		public static Object FindObjectOfType (Type t) {
 			foreach (GameObject g in Host.objects) {
 				if (!g.activeInHierarchy) continue;
-				if (t.IsInstanceOfType(g)) l.Add(g);
-				foreach (Component c in g.comps) if (t.IsInstanceOfType(c)) l.Add(c);
+				if (t.IsInstanceOfType(g)) return g;
+				foreach (Component c in g.comps) if (t.IsInstanceOfType(c)) return c;
 			}
-			return l.ToArray();
+			return null;
 		}
+		public static T FindObjectOfType<T> () where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		// Destroys now: OnDisable/OnDestroy as Unity sends them, then the object reads as null.
 		internal static void Kill (Object o) {

@@ -53,7 +53,7 @@ namespace UnityEngine {
 		}
 
 		public static void PressKey (KeyCode key) { nextKeys.Add(key); }
-		public static void Run (float seconds) { for (int i = (int)Math.Ceiling(seconds * 60 - 1e-3); i > 0 && !quit; i--) Frame(); }
+		public static void Run (float seconds) { RunUntil(() => false, seconds); }
 		public static bool RunUntil (Func<bool> cond, float maxSeconds) {
 			for (int i = (int)Math.Ceiling(maxSeconds * 60 - 1e-3); i > 0 && !quit; i--) {
 				if (cond()) return true;
@@ -135,9 +135,9 @@ namespace UnityEngine {
 		}
 
 		// Messages: found by name, public or private, on the most derived type first.
-		internal sealed class Msg { internal MethodInfo m; internal int n; }
+		sealed class Msg { internal MethodInfo m; internal int n; }
 		static Dictionary<Type, Dictionary<string, Msg>> methods = new Dictionary<Type, Dictionary<string, Msg>>();
-		internal static Msg Method (Type t, string name) {
+		static Msg Method (Type t, string name) {
 			Dictionary<string, Msg> d;
 			Msg r;
 			if (!methods.TryGetValue(t, out d)) methods[t] = d = new Dictionary<string, Msg>();
@@ -150,12 +150,9 @@ namespace UnityEngine {
 		internal static bool Send (MonoBehaviour b, string name, object arg) {
 			Msg m = Method(b.GetType(), name);
 			if (m == null) return false;
-			Call(b, m, arg);
+			try { m.m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.n == 0 ? null : new object[] { arg }, null); }
+			catch (Exception e) { Error(e); }
 			return true;
-		}
-		internal static object Call (MonoBehaviour b, Msg m, object arg) {
-			try { return m.m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, m.n == 0 ? null : new object[] { arg }, null); }
-			catch (Exception e) { Error(e); return null; }
 		}
 		internal static void Error (Exception e) {
 			errors.Add(e);

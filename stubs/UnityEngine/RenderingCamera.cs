@@ -43,7 +43,7 @@ namespace UnityEngine {
 
 		public void ResetWorldToCameraMatrix() { }
 
-		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.Scale(new Vector3(1f, 1f, 1f)); }
+		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
 
 		public void SetReplacementShader(Shader shader, string replacementTag) { }
 
