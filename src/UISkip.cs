@@ -41,6 +41,10 @@ public class UISkip : MonoBehaviour
     {
         if (mPrefs)
         {
+            if (!mPrefs.skipFree)
+            {
+                return;
+            }
             mPrefs.UseSkipFree();
         }
         Skip();
@@ -83,9 +87,9 @@ public class UISkip : MonoBehaviour
 
     public void OnBtnSkipClick()
     {
-        if (mPrefs)
+        if (mPrefs && !mPrefs.AddSkipCount(-1))
         {
-            mPrefs.AddSkipCount(-1);
+            return;
         }
         Skip();
     }

@@ -410,5 +410,19 @@ public class PlayTests : GameTest {
 		Assert.Equal(3, Game.curLevel);
 		Assert.True(Prefs.levelInfos[0, 3].hasUnlocked);
 		Assert.False(s.gameObject.activeSelf);
+		ui.ShowUISkip();
+		s.OnBtnSkipFreeClick();
+		Assert.False(Prefs.skipFree);
+		Assert.Equal(4, Game.curLevel);
+		ui.ShowUISkip();
+		s.OnBtnSkipClick();
+		Assert.Equal(5, Game.curLevel);
+		ui.ShowUISkip();
+		s.OnBtnSkipClick();
+		s.OnBtnSkipFreeClick();
+		Assert.Equal(0, Prefs.skipCount);
+		Assert.Equal(5, Game.curLevel);
+		Assert.False(Prefs.levelInfos[0, 6].hasUnlocked);
+		Assert.True(s.gameObject.activeSelf);
 	}
 }
