@@ -259,6 +259,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 
 	public void GotoMainMenu()
 	{
+		Time.timeScale = 1;
 		if (mGameMain != null)
 		{
 			mGameMain.GoToMainMenuForTutorial();

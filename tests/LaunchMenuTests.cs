@@ -107,6 +107,19 @@ public class LaunchMenuTests : GameTest {
 		Assert.True(Host.RunUntil(() => Host.loadedLevel == 2, 1f));
 		Assert.True(Main.isTutorialBack);
 		Assert.True(PlayerPrefs.HasKey("firstEnter_end"));
+
+		// Back from a frozen step restores time.
+		Host.Run(0.5f);
+		SceneSingleton<UIMain>.Instance.uiMainMenu.OnClickTutorial();
+		Assert.True(Host.RunUntil(() => Host.loadedLevel == 1, 1f));
+		ui = SceneSingleton<TutorialUI>.Instance;
+		Assert.True(Host.RunUntil(() => Shows(ui, "First, press and hold anywhere."), 10f));
+		Scenes.Press(ui.ctrl.gameObject, true);
+		Assert.True(Host.RunUntil(() => Shows(ui, "Release to jump!"), 2f));
+		Assert.Equal(0f, Time.timeScale);
+		ui.GotoMainMenu();
+		Assert.True(Host.RunUntil(() => Host.loadedLevel == 2, 1f));
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
