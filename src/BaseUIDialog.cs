@@ -88,13 +88,15 @@ public class BaseUIDialog : BaseMonoBehaviour
     /// </summary>
     public virtual void Show()
     {
-        // Show only reactivates a dialog that was hidden, where mCanClose is false. It never sets
-        // mCanClose back to true, and onOpened is not raised again.
+        // Show only reactivates a dialog that was hidden, where mCanClose is false, and opens it
+        // again as Start does.
         if (!mGO.activeInHierarchy && !mCanClose)
         {
             mGO.Active(true);
             BeforeShow();
             ExecuteAction(onShow);
+            mCanClose = true;
+            ExecuteAction(onOpened);
         }
     }
 

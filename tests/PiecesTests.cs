@@ -214,7 +214,7 @@ public class PiecesTests : GameTest {
 			bind.GetComponent<MeshRenderer>().sharedMaterial = shared;
 		});
 
-		// Dialog: started and opened once awake; Hide once; Close destroys at the frame's end.
+		// Dialog: started and opened once awake; Hide once; shown again it hides again; Close destroys at the frame's end.
 		Assert.Equal(new string[] { "start", "show", "opened" }, log);
 		Assert.True(dlg.canClose);
 		Assert.Single(btn.onPress.GetInvocationList());
@@ -225,7 +225,8 @@ public class PiecesTests : GameTest {
 		dlg.gameObject.SetActive(false);
 		dlg.Show();
 		Assert.True(dlg.gameObject.activeSelf);
-		Assert.Equal("show", log[log.Count - 1]);
+		dlg.Hide();
+		Assert.Equal(new string[] { "show", "opened", "hide", "hided" }, log.GetRange(5, 4));
 		log.Clear();
 		dlg2.Close();
 		Assert.Equal(new string[] { "close" }, log);
