@@ -48,6 +48,8 @@ public class UIStore : MonoBehaviour
 		mCanPlayTween = true;
 
 		gold.SetText(mGold);
+		// A purchase reported while the store is open refreshes its gold label.
+		Platform.onPurchaseSuccess = index => ChangeGold();
 		// Uses unscaled time because the next step sets timeScale to 0; a scaled tween would
 		// freeze.
 		panel.DOScaleBig(0.4f).SetUpdate(true);
@@ -60,6 +62,7 @@ public class UIStore : MonoBehaviour
 		// Restores normal time. Every exit from the shop must pass through here, or the game stays
 		// paused.
 		Time.timeScale = 1;
+		Platform.onPurchaseSuccess = null;
 
 		if (mUI)
 		{
@@ -103,6 +106,12 @@ public class UIStore : MonoBehaviour
 		gold.DONumber(mGold, cur, 0.5f).SetUpdate(true);
 		// Set only after DONumber has captured the old value as its start.
 		mGold = cur;
+	}
+
+	// The purchase buttons pass their product's index into Platform.skuIDs.
+	public void OnBtnPurchaseClick(int index)
+	{
+		Platform.Billing(Platform.skuIDs[index]);
 	}
 
 	public void OnBtnFreeCoinsClick()

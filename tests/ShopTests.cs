@@ -104,13 +104,14 @@ public class ShopTests : GameTest {
 		Assert.Equal("40", store.gold.text);
 		Assert.Equal("40", Menu.gold.text);
 
-		Platform.Billing("gold_99");
+		store.OnBtnPurchaseClick(1);
 		Host.Run(1f);
 		Assert.Contains("internalBilling", AndroidActivity.calls);
 		Assert.Equal(40, Prefs.gold);
-		Purchased("gold_99");
-		Assert.Equal(480, Prefs.gold);
-		Assert.Equal("480", Menu.gold.text);
+		Purchased("gold_499");
+		Assert.Equal(2360, Prefs.gold);
+		Assert.Equal("2360", Menu.gold.text);
+		Assert.Equal("2360", store.gold.text);
 
 		store.OnBtnTryLuckClick();
 		Assert.True(Menu.uiSpin.gameObject.activeSelf);
