@@ -146,8 +146,9 @@ public static class Scenes {
 		Add<Ctrl>("Ctrl", root, typeof(UISinglePress), typeof(BoxCollider));
 	}
 
-	// Target rings 2.7 m ahead of the spawn, where a jump with the tutorial's timing comes down.
-	public const float RING_Z = 2.7f;
+	// Target rings 2.15 m ahead of the spawn: a double flip comes down between 2 and 3.2 m as the
+	// tuck's timing turns it, the tutorial's on the inner ring.
+	public const float RING_Z = 2.15f;
 
 	static Spawn NewSpawn(int i) {
 		Spawn s = Add<Spawn>("Spawn_" + (i + 1), null);
@@ -159,7 +160,7 @@ public static class Scenes {
 		s.pointer.localPosition = new Vector3(0f, 0f, RING_Z);
 		s.ranges = Kids<LandRange>(s.transform, "Range", 3);
 		for (int r = 0; r < 3; r++) {
-			s.ranges[r].diameter = 1f + r;
+			s.ranges[r].diameter = 0.4f * (r + 1);
 			s.ranges[r].transform.localPosition = new Vector3(0f, 0.01f, RING_Z);
 		}
 		Fill(s);
@@ -199,17 +200,20 @@ public static class Scenes {
 		return s;
 	}
 
-	// The NGUI root: a UI camera that turns touches into messages.
+	// The NGUI root on the UI layer (5): a UI camera that turns touches into messages.
 	static Transform UIRoot() {
 		GameObject root = Go("UI Root", null);
+		root.layer = 5;
 		Add<UICamera>("Camera", root.transform, typeof(Camera));
 		return root.transform;
 	}
 
-	// The floor the feet land on.
+	// The floor the feet land on: a flat box whose top is at y = 0.
 	static void Ground() {
 		GameObject g = Go("Ground", null, typeof(BoxCollider));
 		g.tag = Tag.LAND_OBJ;
+		g.transform.position = new Vector3(0f, -0.5f, 0f);
+		g.GetComponent<BoxCollider>().size = new Vector3(2000f, 1f, 2000f);
 	}
 
 	#endregion
@@ -218,8 +222,10 @@ public static class Scenes {
 
 	// A ninja ragdoll as Player reads it: Bip001 > pelvis (thigh and spine hinges) > spine (upper
 	// arm hinges) > arms > forearm > hand; thighs (calf hinges) > calves (foot hinges) > feet.
-	// The pelvis weighs what its standing push of 20 N holds up.
-	public const float PELVIS_MASS = 20f / 9.81f;
+	// The pelvis is heavier than its standing push of 20 N holds up, so it rests on the ground;
+	// the jump impulse carries it about 2.9 s: a jump without a tuck turns once, one with the
+	// tutorial's timing twice.
+	public const float PELVIS_MASS = 2.28f;
 	public const float PELVIS_DRAG = 0.3f;
 	// The feet sit a little behind the pelvis, so the push from the feet launches forward.
 	public const float FEET_BACK = 0.35f;
@@ -342,7 +348,7 @@ public static class Scenes {
 				low = c;
 			}
 		}
-		if (!low || low.transform.position.y > 0f) {
+		if (!low || low.transform.position.y > 0.001f) {
 			return false;
 		}
 		GameObject ground = GameObject.Find("Ground");

@@ -65,17 +65,19 @@ public abstract class GameTest : IDisposable {
 		on.SendMessage("OnDragEnd");
 	}
 
-	// A jump through the stage's press area with the tutorial's timing: squat, jump, tuck, land
-	// pose, then the landing contact; true when the ninja came down on its feet.
+	// A jump through the stage's press area with the tutorial's timing: squat, jump, tuck (none
+	// when 0), land pose, then the landing contact; true when the ninja came down on its feet.
 	protected static bool Jump(float squat = 0.88f, float air = 1.06f, float tuck = 0.6f) {
 		Player p = Game.curPlayer;
 		Scenes.Press(Ctrl, true);
 		Host.Run(squat);
 		Scenes.Press(Ctrl, false);
 		Host.Run(air);
-		Scenes.Press(Ctrl, true);
-		Host.Run(tuck);
-		Scenes.Press(Ctrl, false);
+		if (tuck > 0f) {
+			Scenes.Press(Ctrl, true);
+			Host.Run(tuck);
+			Scenes.Press(Ctrl, false);
+		}
 		Assert.True(Host.RunUntil(() => Scenes.Contact(p), 5f));
 		Host.Run(0.1f);
 		return p.isLand;

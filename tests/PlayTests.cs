@@ -66,6 +66,17 @@ public class PlayTests : GameTest {
 		Assert.Equal((air * 2).ToString(), g.score.text);
 		Assert.False(ui.uiFinal.gameObject.activeSelf);
 		Assert.True(Host.RunUntil(() => ui.uiFinal.gameObject.activeSelf, 0.5f));
+
+		// Tucked earlier or longer, it comes down on the outer rings or beyond them.
+		float[] airs = { 0.55f, 0.5f, 0.9f }, tucks = { 0.55f, 0.6f, 0.85f }, muls = { 1.5f, 1.2f, 1f };
+		for (int i = 0; i < 3; i++) {
+			ui.uiFinal.OnBtnRetryClick();
+			Host.Run(1.5f);
+			Assert.True(Jump(0.88f, airs[i], tucks[i]));
+			Assert.Equal(2, Game.curPlayer.flipCount);
+			Assert.Equal(muls[i], Game.curPlayer.mul);
+			Result(ui);
+		}
 	}
 
 	[Fact]
@@ -109,13 +120,47 @@ public class PlayTests : GameTest {
 		Assert.Equal(16, Prefs.gold);
 		Assert.Equal("1,0,1,0,0", PlayerPrefs.GetString("LevelInfo_1_0"));
 		Assert.Equal("BT_tiaoguan", f.btnNext.spriteName);
+
+		// 1-1's: a jump without a tuck turns once and lands.
+		ui = Enter(0, 0);
+		Assert.True(Jump(0.88f, 0f, 0f));
+		Assert.Equal(1, Game.curPlayer.flipCount);
+		f = Result(ui);
+		Assert.Equal("Land with exactly 1 flip", f.missionTexts[0].text);
+		Assert.True(f.completes[0].activeSelf);
 	}
 
 	[Fact]
 	public void Job08_LevelFlow() {
 		UIManager ui = EnterLevel(0, 5);
-		Assert.True(Jump());
+		// Gainer mode: the ninja turns the other way round from a normal jump; its landing is rated.
+		ui.uiGame.Switch();
+		Host.Run(1.5f);
+		Player p = Game.curPlayer;
+		Assert.True(p.isGainer);
+		Scenes.Press(Ctrl, true);
+		Host.Run(0.1f);
+		Scenes.Press(Ctrl, false);
+		Host.Run(1f);
+		Assert.True(p.pelvis_rb.position.y > 3f);
+		Assert.True(Vector3.Dot(p.pelvis_rb.angularVelocity, p.transform.right) > 0f);
+		Host.Run(0.9f);
+		Scenes.Press(Ctrl, true);
+		Host.Run(0.1f);
+		Scenes.Press(Ctrl, false);
+		Assert.True(Host.RunUntil(() => Scenes.Contact(p), 5f));
+		Host.Run(0.1f);
+		Assert.True(p.isLand);
+		Assert.Equal(1, p.flipCount);
 		UIFinal f = Result(ui);
+		Assert.Equal("nicetry", f.level.spriteName);
+		f.OnBtnRetryClick();
+		Host.Run(1.5f);
+		ui.uiGame.Switch();
+		Host.Run(1.5f);
+
+		Assert.True(Jump());
+		Result(ui);
 		Assert.Equal(49, Prefs.gold);
 		f.OnBtnNextClick();
 		Host.Run(1.5f);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders, collisions and joints (UnityEngine): they hold their values; contacts are not detected, the host sends OnCollisionEnter(Collision)/OnTriggerEnter(Collider) itself.
+// Stand-in for Unity's colliders, collisions and joints (UnityEngine): they hold their values (a static box is a floor to PhysicsBodies); contacts are not reported, the host sends OnCollisionEnter(Collision)/OnTriggerEnter(Collider) itself.
 namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled = true;
@@ -6,6 +6,7 @@ namespace UnityEngine {
 
 	public class BoxCollider : Collider {
 		public Vector3 center;
+		public Vector3 size = Vector3.one;
 	}
 
 	public class SphereCollider : Collider {
