@@ -140,6 +140,7 @@ public class PlayTests : GameTest {
 		Assert.True(p.isGainer);
 		Scenes.Press(Ctrl, true);
 		Host.Run(0.1f);
+		Assert.True(p.pelvis_rb.position.y > 0.9f);
 		Scenes.Press(Ctrl, false);
 		Host.Run(1f);
 		Assert.True(p.pelvis_rb.position.y > 3f);
