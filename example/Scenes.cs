@@ -25,7 +25,10 @@ public static class Scenes {
 		}
 		Host.RegisterPrefab("UI/Ninja", NinjaCard);
 		Host.RegisterPrefab("Game/Display/Plane", () => Go("Plane", null, typeof(MeshRenderer)));
-		Host.RegisterPrefab("Game/Scene/Scene_01", () => Go("Scene_01", null, typeof(MeshRenderer)));
+		for (int i = 1; i <= STAGES; i++) {
+			string id = i.ToString("D2");
+			Host.RegisterPrefab("Game/Scene/Scene_" + id, () => Go("Scene_" + id, null, typeof(MeshRenderer)));
+		}
 	}
 
 	#region scenes

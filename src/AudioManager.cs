@@ -195,10 +195,15 @@ public class AudioManager : GlobalSingleton<AudioManager>
         // overlap with itself; replaying it restarts it.
         if (mSounds.TryGetValue(sName, out m))
         {
-            // A looping sound that is already playing is left running instead of restarting.
+            // A looping sound that is already playing is left running, at its own time, instead of
+            // restarting.
             if (!loop || !m.isPlaying)
             {
                 m.Play();
+            }
+            else
+            {
+                time = m.time;
             }
         }
         else

@@ -5,7 +5,7 @@ public static class ComponentExtension
 	public static T ActiveGO<T>(this T com, bool active = true) where T : Component
 	{
 		var go = com.gameObject;
-		if (go.activeInHierarchy != active)
+		if (go.activeSelf != active)
 		{
 			go.SetActive(active);
 		}

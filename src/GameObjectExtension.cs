@@ -4,9 +4,7 @@ public static class GameObjectExtension
 {
     public static GameObject Active(this GameObject go, bool active = true)
     {
-        // This checks activeInHierarchy, not activeSelf, so an object under an inactive parent may
-        // still get SetActive(true) on every call.
-        if (go.activeInHierarchy != active)
+        if (go.activeSelf != active)
         {
             go.SetActive(active);
         }

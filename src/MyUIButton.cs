@@ -21,9 +21,10 @@ public class MyUIButton : MonoBehaviour
     Color lightColor = new Color(0.7f, 0.7f, 0.7f, 1);
     void Awake()
     {
-        // Runs before Start and AutoSet, so bg must already be assigned in the inspector, or this
-        // line throws.
-        useLightAdd = bg.shader.name.Equals("Unlit/Transparent Colored Light Add");
+        // An unassigned bg is looked up among the children first; with none there is no colour
+        // to change.
+        AutoSet();
+        useLightAdd = bg && bg.shader.name.Equals("Unlit/Transparent Colored Light Add");
     }
     void OnEnable()
     {

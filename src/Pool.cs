@@ -19,7 +19,11 @@ public class Pool : SceneSingleton<Pool>
     {
         base.OnDestroy();
 
-        mGOList.Clear();
+        // A destroyed duplicate never ran InitOnAwake, so it has no list.
+        if (mGOList != null)
+        {
+            mGOList.Clear();
+        }
         mGOList = null;
     }
 

@@ -427,7 +427,13 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 
 		// 如果已经通过了当前关，并且没有解锁，则修复
 		if (levelInfos[maxlvl.scene, maxlvl.level].maxScore >= Data.GetLevel(maxlvl.scene, maxlvl.level).score2) {
+			// UnlockNextLevel works from the current level, so it is pointed at the highest one.
+			int stage = curStage, level = curLevel;
+			curStage = maxlvl.scene;
+			curLevel = maxlvl.level;
 			UnlockNextLevel();
+			curStage = stage;
+			curLevel = level;
 		}
 	}
 

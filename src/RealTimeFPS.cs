@@ -10,7 +10,7 @@ public class RealTimeFPS : MonoBehaviour
     void Start()
     {
         mLabel = GetComponent<UILabel>();
-        mTime = Time.unscaledTime;
+        mLastTime = mTime = Time.unscaledTime;
     }
 
     void Update()
@@ -21,8 +21,8 @@ public class RealTimeFPS : MonoBehaviour
         // start time.
         if (Time.unscaledTime > mTime)
         {
-            // Divides the frames counted by the real time elapsed. The first reading measures from
-            // time 0, because mLastTime starts at 0.
+            // Divides the frames counted by the real time elapsed since the last reading, or since
+            // Start for the first.
             mLabel.SetText(("FPS: " + ((mCount / (Time.unscaledTime - mLastTime)).RoundToInt())));
 
             mCount = 0;

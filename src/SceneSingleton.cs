@@ -33,11 +33,13 @@ public class SceneSingleton<T> : BaseMonoBehaviour where T : SceneSingleton<T>
 	protected virtual void InitOnAwake() {}
 
 	/// <summary>
-	/// This runs for destroyed duplicates too, which also clears the static of the instance that
-	/// won.
+	/// This runs for destroyed duplicates too; only the instance that won clears the static.
 	/// </summary>
 	protected virtual void OnDestroy()
 	{
-		_instance = null;
+		if (_instance == this)
+		{
+			_instance = null;
+		}
 	}
 }

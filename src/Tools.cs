@@ -208,9 +208,7 @@ public static class Tools
     /// </summary>
     public static void Active(GameObject go, bool active)
     {
-        // activeInHierarchy also reflects the parents, so a child that is active itself but sits
-        // under an inactive parent is still given SetActive(true).
-        if (go && go.activeInHierarchy != active)
+        if (go && go.activeSelf != active)
             go.SetActive(active);
     }
     /// <summary>
@@ -221,7 +219,7 @@ public static class Tools
         if (com)
         {
             GameObject go = com.gameObject;
-            if (go.activeInHierarchy != active)
+            if (go.activeSelf != active)
                 go.SetActive(active);
         }
     }
@@ -310,7 +308,7 @@ public static class Tools
     {
         // Evaluates the ease at time t with a duration of 1, so t is normalized to the range 0 to
         // 1.
-        return DG.Tweening.Core.Easing.EaseManager.Evaluate(ease, null, t, 1, 0, 0);
+        return DG.Tweening.Core.Easing.EaseManager.Evaluate(ease, null, t, 1, 1.70158f, 0);
     }
     public static float GetEaseVal(Ease ease, float t, float a, float p)
     {
@@ -348,19 +346,21 @@ public static class Tools
         // Passing true runs the sequence on unscaled time, so it keeps going while the game is
         // paused.
         seq.SetUpdate(ignoreTimeScale);
-        seq.AppendInterval(delay);
         seq.AppendCallback(() =>
         {
             Tools.ExecuteAction(action);
         });
-        // Each loop replays the whole sequence, including delay. The period argument is never
-        // used.
+        // Each loop fires the action and waits period seconds; the sequence waits paused until
+        // delay has passed once.
+        seq.AppendInterval(period);
         seq.SetLoops(loops);
         // With loops of -1, OnComplete never fires, and the entry stays until it is cancelled.
         seq.OnComplete(() =>
         {
             _invokeList.Remove(seq);
         });
+        seq.Pause();
+        Invoke(() => seq.Play(), delay, ignoreTimeScale);
     }
 
     /// <summary>
@@ -369,14 +369,15 @@ public static class Tools
     public static void Invoke(string tag, System.Action action, float delay, bool ignoreTimeScale = false)
     {
         Sequence seq = DOTween.Sequence();
-        // Dictionary.Add throws if the tag is already pending. Call CancelInvoke(tag) first.
+        // Dictionary.Add throws if the tag is already pending. Call CancelInvoke(tag) first. The
+        // tag is released before the action runs, so the action may schedule it again.
         _invokeDict.Add(tag, seq);
         seq.SetUpdate(ignoreTimeScale);
         seq.AppendInterval(delay);
         seq.AppendCallback(() =>
         {
-            Tools.ExecuteAction(action);
             _invokeDict.Remove(tag);
+            Tools.ExecuteAction(action);
         });
     }
 
@@ -388,16 +389,18 @@ public static class Tools
         Sequence seq = DOTween.Sequence();
         _invokeDict.Add(tag, seq);
         seq.SetUpdate(ignoreTimeScale);
-        seq.AppendInterval(delay);
         seq.AppendCallback(() =>
         {
             Tools.ExecuteAction(action);
         });
+        seq.AppendInterval(period);
         seq.SetLoops(loops);
         seq.OnComplete(() =>
         {
             _invokeDict.Remove(tag);
         });
+        seq.Pause();
+        Invoke(() => seq.Play(), delay, ignoreTimeScale);
     }
 
     static List<Sequence> _invokeList = new List<Sequence>();

@@ -41,6 +41,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 
 	private Tweener mScrollTween;
 	private Tweener mHandTween;
+	private RenderTexture mRT;
 
 	private GameMain mGameMain;
 	private TutorialManager mTutorial;
@@ -75,7 +76,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 
 		display.SetDimensions(mW, mH);
 		// The camera renders at full screen size and the UITexture shows it scaled down.
-		var rt = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32);
+		var rt = mRT = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32);
 		rt.useMipMap = false;
 		cam.targetTexture = rt;
 		cam.ResetAspect();
@@ -102,6 +103,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 	protected override void OnDestroy()
 	{
 		Tools.KillTweens(mScrollTween, mHandTween);
+		Destroy(mRT);
 		base.OnDestroy();
 	}
 
@@ -230,6 +232,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 	private void HideHand()
 	{
 		HandKill();
+		hand.ActiveGO(false);
 		hand2.ActiveGO(false);
 	}
 

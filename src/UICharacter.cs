@@ -222,6 +222,7 @@ public class UICharacter : MonoBehaviour
     mDisplays[mI].InitGoldGet();
     mDisplays[i].InitGoldGet();
     mI = i;
+    UnityEngine.Object.Destroy(mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material);
     UnityEngine.Object.Destroy(mCharacter.gameObject);
     CreateCharacter();
     if ((bool)GlobalSingleton<AudioManager>.Instance)

@@ -149,6 +149,12 @@ public class LaunchMenuTests : GameTest {
 		Assert.Equal("2-2", locked.locLv.text);
 		Assert.False(locked.collider.enabled);
 
+		// A stage page's preview shows that stage's scene.
+		GameObject stagePage = SceneSingleton<UIMain>.Instance.transform.Find("UILevel").gameObject;
+		stagePage.SetActive(true);
+		stagePage.GetComponent<UILevel>().Init(2);
+		Assert.NotNull(GameObject.Find("Scene_03(Clone)"));
+
 		// Saved stage 1 is shown; the locked stage 3 page can't be reached.
 		Assert.Equal("fanyedian01", menu.points[1].spriteName);
 		Drag(pages[1].levels[0].gameObject, -200f);

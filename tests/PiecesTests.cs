@@ -150,7 +150,7 @@ public class PiecesTests : GameTest {
 		List<string> log = new List<string>();
 		BaseUIDialog dlg = null, dlg2 = null;
 		UIEventListener btn = null, target = null;
-		MyUIButton mb = null;
+		MyUIButton mb = null, mb2 = null;
 		SwitchButton sw = null;
 		TextureChangeBtn tcb = null;
 		UIJoystick joy = null;
@@ -181,6 +181,8 @@ public class PiecesTests : GameTest {
 			mb.bg = Scenes.Add<UISprite>("Bg", mb.transform);
 			mb.useScale = true;
 			mb.ignoreTimeScale = true;
+			mb2 = Scenes.Add<MyUIButton>("MyButton2", root);
+			Scenes.Add<UISprite>("Bg", mb2.transform);
 
 			sw = Scenes.Add<SwitchButton>("Switch", root);
 			sw.bg = Scenes.Add<UISprite>("Bg", sw.transform);
@@ -245,6 +247,11 @@ public class PiecesTests : GameTest {
 		Assert.Equal(1f, mb.transform.localScale.x, 3);
 		Assert.Equal(Color.white, mb.bg.color);
 		Time.timeScale = 1f;
+		// A button whose background is found among its children darkens it the same way.
+		Scenes.Press(mb2.gameObject, true);
+		Host.Run(0.3f);
+		Assert.Equal(Color.gray, mb2.bg.color);
+		Scenes.Press(mb2.gameObject, false);
 
 		// Switch: Init to off, a tap back on; thumb and text mirror each time.
 		sw.Init(false);
@@ -372,6 +379,10 @@ public class PiecesTests : GameTest {
 		Assert.True(a.activeSelf);
 		Assert.Null(a.transform.parent);
 		AssertNear(Vector3.zero, a.transform.position);
+		// A second pool is destroyed as a duplicate and leaves the first one registered.
+		Scenes.Add<Pool>("Pool2", null);
+		Host.Frame();
+		Assert.Same(pool, SceneSingleton<Pool>.Instance);
 
 		// Fly-through: heads for the path's waypoints one after another.
 		Assert.True(Host.RunUntil(() => (fly.transform.position - wp1.position).magnitude < 10f, 10f));
@@ -455,6 +466,34 @@ public class PiecesTests : GameTest {
 		Assert.False(gos[0].activeSelf || gos[1].activeSelf);
 		Assert.Equal("a-b-c", new string[] { "a", "b", "c" }.Jion("-"));
 		Assert.Equal("", new int[0].Jion(","));
+
+		// Hidden under an inactive parent, an object stays hidden when the parent shows again.
+		GameObject parent = Scenes.Go("Parent", null);
+		UISprite[] kids = Scenes.Kids<UISprite>(parent.transform, "kid", 3);
+		parent.SetActive(false);
+		kids[0].ActiveGO(false);
+		Tools.ActiveGO(kids[1], false);
+		Tools.Active(kids[2].gameObject, false);
+		parent.SetActive(true);
+		Assert.DoesNotContain(kids, k => k.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Tools_InvokeTimers() {
+		// Repeats come after the delay, then every period; a tagged call may schedule its tag again.
+		List<double> at = new List<double>();
+		Tools.InvokeRepeating(() => at.Add(Math.Round(Time.time, 1)), 0.5f, 1f, 3);
+		Tools.InvokeRepeating("repeat", () => at.Add(Math.Round(Time.time, 1)), 0.5f, 1f, 3);
+		int again = 0;
+		System.Action tagged = null;
+		tagged = () => {
+			if (++again < 2) Tools.Invoke("again", tagged, 0.2f);
+		};
+		Tools.Invoke("again", tagged, 0.2f);
+		Host.Run(4f);
+		Assert.Equal(new double[] { 0.5, 0.5, 1.5, 1.5, 2.5, 2.5 }, at);
+		Assert.Equal(2, again);
+		Assert.False(Tools.IsInvoking("again"));
 	}
 
 	// Phone.Init runs once; its statics are set back so it can be run for another screen.

@@ -262,6 +262,11 @@ public class ShopTests : GameTest {
 		Assert.Equal(n + 1, Audio.GetComponents<AudioSource>().Length);
 		Assert.Equal(0f, coin.time);
 		Assert.Equal(1f, coin.volume);
+		// A looping sound asked for again while it plays runs on from where it is.
+		Audio.PlaySound("wind", 1f, 0f, true);
+		Source("wind").time = 0.5f;
+		Audio.PlaySound("wind", 1f, 0f, true);
+		Assert.Equal(0.5f, Source("wind").time);
 
 		Audio.isMusicOn = false;
 		Audio.isSoundOn = false;

@@ -63,7 +63,7 @@ namespace DG.Tweening {
 			Tween[] now = list.ToArray();
 			for (int i = 0; i < now.Length; i++) {
 				Tween t = now[i];
-				if (t.active && t.sequence == null) t.Step(t.isIndependentUpdate ? udt : dt);
+				if (t.active && t.sequence == null && !t.paused) t.Step(t.isIndependentUpdate ? udt : dt);
 			}
 			list.RemoveAll(t => !t.active || t.sequence != null);
 		}

@@ -10,7 +10,7 @@ namespace DG.Tweening {
 		internal int loops = 1, completedLoops;
 		internal LoopType loopType;
 		internal Ease ease = Ease.OutQuad;
-		internal bool isIndependentUpdate, active = true, started, delayDone, inLoop, completeFired;
+		internal bool isIndependentUpdate, active = true, started, delayDone, inLoop, completeFired, paused;
 		internal Sequence sequence;
 		internal TweenCallback onStart, onUpdate, onComplete;
 
@@ -20,6 +20,10 @@ namespace DG.Tweening {
 		internal virtual void Rewind() { }
 
 		public float Delay() { return delay; }
+
+		public void Pause() { paused = true; }
+
+		public void Play() { paused = false; }
 
 		public void Kill(bool complete = false) {
 			if (!active) return;
