@@ -198,15 +198,15 @@ public class Player : BaseMonoBehaviour
         }
         if (isGainer)
         {
-            Transform transform = base.transform.Find("Bip001");
-            Vector3 localEulerAngles = transform.localEulerAngles;
+            Transform bip = transform.Find("Bip001");
+            Vector3 localEulerAngles = bip.localEulerAngles;
             localEulerAngles.y = 180f;
-            transform.localEulerAngles = localEulerAngles;
-            transform.SetLocalPosZ(0.26f);
+            bip.localEulerAngles = localEulerAngles;
+            bip.SetLocalPosZ(0.26f);
             mJumpForce *= 0.8f;
         }
         mSvoosh = new GameObject();
-        mSvoosh.transform.parent = base.transform;
+        mSvoosh.transform.parent = transform;
         mSvoosh.transform.SetLocalEulerAngles(Vector3.zero).SetLocalPos(new Vector3(0f, -0.55f, 0.48f));
         mSvoosh.AddComponent<BoxCollider>();
         // Works out whether the player faces along world Z, e.g. |dot| = 1 when forward is
@@ -281,7 +281,7 @@ public class Player : BaseMonoBehaviour
                 // While airborne this overwrites the pelvis spin every step, so any angular
                 // velocity left over from collisions is discarded. The sign flips for a gainer, so
                 // it rotates the opposite way around the player's right axis.
-                pelvis_rb.angularVelocity = mTrans.right * mSpinSpeed * (float)((!isGainer) ? (-1) : 1);
+                pelvis_rb.angularVelocity = mTrans.right * mSpinSpeed * (isGainer ? 1 : -1);
                 break;
         }
         // Stand and Squat states get this upward push every physics step, and so does Jumping
@@ -301,34 +301,34 @@ public class Player : BaseMonoBehaviour
 
     private void Init()
     {
-        HingeJoint[] components = pelvis_rb.GetComponents<HingeJoint>();
-        for (int i = 0; i < components.Length; i++)
+        HingeJoint[] joints = pelvis_rb.GetComponents<HingeJoint>();
+        for (int i = 0; i < joints.Length; i++)
         {
             // Joints are identified by the name of the connected body. A pelvis joint matching
             // neither thigh name is taken as the spine joint, and if several match, the last one
             // wins.
-            if (components[i].connectedBody.name.Contains("R Thigh"))
+            if (joints[i].connectedBody.name.Contains("R Thigh"))
             {
-                hj_thigh_r = components[i];
+                hj_thigh_r = joints[i];
                 continue;
             }
-            if (components[i].connectedBody.name.Contains("L Thigh"))
+            if (joints[i].connectedBody.name.Contains("L Thigh"))
             {
-                hj_thigh_l = components[i];
+                hj_thigh_l = joints[i];
                 continue;
             }
-            hj_spine1 = components[i];
+            hj_spine1 = joints[i];
         }
-        components = spine1.GetComponents<HingeJoint>();
-        for (int j = 0; j < components.Length; j++)
+        joints = spine1.GetComponents<HingeJoint>();
+        for (int j = 0; j < joints.Length; j++)
         {
-            if (components[j].connectedBody.name.Contains("R UpperArm"))
+            if (joints[j].connectedBody.name.Contains("R UpperArm"))
             {
-                hj_upperArm_r = components[j];
+                hj_upperArm_r = joints[j];
             }
-            else if (components[j].connectedBody.name.Contains("L UpperArm"))
+            else if (joints[j].connectedBody.name.Contains("L UpperArm"))
             {
-                hj_upperArm_l = components[j];
+                hj_upperArm_l = joints[j];
             }
         }
         // Only spring strength is copied from the joints. Damper and targetPosition start at the
@@ -350,20 +350,20 @@ public class Player : BaseMonoBehaviour
     {
         // Each joint's target moves a fraction t*dt toward its goal every step. At 50 Hz a rate of
         // 10 covers 20% of the remaining gap per step, so the pose eases in rather than snapping.
-        float num = 1f * Time.fixedDeltaTime;
+        float dt = 1f * Time.fixedDeltaTime;
         // After a crash the targets are frozen and only the softened spring strengths from Crashed
         // keep being applied, which leaves the body limp.
         if (!mIsCrashed)
         {
-            js_spine1.targetPosition = Mathf.Lerp(js_spine1.targetPosition, tp_spine1, tp_spine1_t * num);
-            js_thigh_l.targetPosition = Mathf.Lerp(js_thigh_l.targetPosition, tp_thigh_l, tp_thigh_l_t * num);
-            js_thigh_r.targetPosition = Mathf.Lerp(js_thigh_r.targetPosition, tp_thigh_r, tp_thigh_r_t * num);
-            js_calf_l.targetPosition = Mathf.Lerp(js_calf_l.targetPosition, tp_calf_l, tp_calf_l_t * num);
-            js_calf_r.targetPosition = Mathf.Lerp(js_calf_r.targetPosition, tp_calf_r, tp_calf_r_t * num);
-            js_foot_l.targetPosition = Mathf.Lerp(js_foot_l.targetPosition, tp_foot_l, tp_foot_l_t * num);
-            js_foot_r.targetPosition = Mathf.Lerp(js_foot_r.targetPosition, tp_foot_r, tp_foot_r_t * num);
-            js_upperArm_l.targetPosition = Mathf.Lerp(js_upperArm_l.targetPosition, tp_upperArm_l, tp_upperArm_l_t * num);
-            js_upperArm_r.targetPosition = Mathf.Lerp(js_upperArm_r.targetPosition, tp_upperArm_r, tp_upperArm_r_t * num);
+            js_spine1.targetPosition = Mathf.Lerp(js_spine1.targetPosition, tp_spine1, tp_spine1_t * dt);
+            js_thigh_l.targetPosition = Mathf.Lerp(js_thigh_l.targetPosition, tp_thigh_l, tp_thigh_l_t * dt);
+            js_thigh_r.targetPosition = Mathf.Lerp(js_thigh_r.targetPosition, tp_thigh_r, tp_thigh_r_t * dt);
+            js_calf_l.targetPosition = Mathf.Lerp(js_calf_l.targetPosition, tp_calf_l, tp_calf_l_t * dt);
+            js_calf_r.targetPosition = Mathf.Lerp(js_calf_r.targetPosition, tp_calf_r, tp_calf_r_t * dt);
+            js_foot_l.targetPosition = Mathf.Lerp(js_foot_l.targetPosition, tp_foot_l, tp_foot_l_t * dt);
+            js_foot_r.targetPosition = Mathf.Lerp(js_foot_r.targetPosition, tp_foot_r, tp_foot_r_t * dt);
+            js_upperArm_l.targetPosition = Mathf.Lerp(js_upperArm_l.targetPosition, tp_upperArm_l, tp_upperArm_l_t * dt);
+            js_upperArm_r.targetPosition = Mathf.Lerp(js_upperArm_r.targetPosition, tp_upperArm_r, tp_upperArm_r_t * dt);
         }
         // JointSpring is a struct, so the edited copies have to be written back to each joint
         // every step. Editing hj.spring in place would not change anything.
@@ -383,22 +383,22 @@ public class Player : BaseMonoBehaviour
         SetCenter(pelvis_rb.GetComponent<BoxCollider>(), z);
         SetCenter(spine1.GetComponent<BoxCollider>(), z);
         SetCenter(head.GetComponent<SphereCollider>(), z);
-        CapsuleCollider[] componentsInChildren = hj_calf_l.GetComponentsInChildren<CapsuleCollider>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        CapsuleCollider[] capsules = hj_calf_l.GetComponentsInChildren<CapsuleCollider>();
+        for (int i = 0; i < capsules.Length; i++)
         {
             // The calf colliders and their children move in the opposite direction from the torso,
             // head and arm colliders.
-            SetCenter(componentsInChildren[i], 0f - z);
+            SetCenter(capsules[i], -z);
         }
-        componentsInChildren = hj_calf_r.GetComponentsInChildren<CapsuleCollider>();
-        for (int j = 0; j < componentsInChildren.Length; j++)
+        capsules = hj_calf_r.GetComponentsInChildren<CapsuleCollider>();
+        for (int j = 0; j < capsules.Length; j++)
         {
-            SetCenter(componentsInChildren[j], 0f - z);
+            SetCenter(capsules[j], -z);
         }
-        componentsInChildren = spine1.GetComponentsInChildren<CapsuleCollider>();
-        for (int k = 0; k < componentsInChildren.Length; k++)
+        capsules = spine1.GetComponentsInChildren<CapsuleCollider>();
+        for (int k = 0; k < capsules.Length; k++)
         {
-            SetCenter(componentsInChildren[k], z);
+            SetCenter(capsules[k], z);
         }
     }
 
@@ -425,18 +425,18 @@ public class Player : BaseMonoBehaviour
 
     private void Squat()
     {
-        if ((bool)mSvoosh)
+        if (mSvoosh)
         {
             mSvoosh.Active(false);
         }
         mStartSquatTime = Time.time;
         if (isGainer)
         {
-            ChangeCollider(0f - mGainerOffset);
+            ChangeCollider(-mGainerOffset);
         }
         else
         {
-            ChangeCollider(0f - mOffset);
+            ChangeCollider(-mOffset);
         }
         mState = PlayerState.Squat;
         if (isGainer)
@@ -486,26 +486,26 @@ public class Player : BaseMonoBehaviour
             mAudio.PlaySound("down");
             mAudio.StopSound("roll");
         }
-        if ((bool)mUI)
+        if (mUI)
         {
             mUI.uiGame.StopCount();
         }
         mState = PlayerState.Landed;
         pelvis_rb.velocity = Vector3.zero;
-        Transform transform = hj_upperArm_l.connectedBody.transform;
-        Transform transform2 = hj_upperArm_r.connectedBody.transform;
-        Transform child = transform.GetChild(0);
-        Transform child2 = transform2.GetChild(0);
-        Transform child3 = child.GetChild(0);
-        Transform child4 = child2.GetChild(0);
+        Transform upperArmL = hj_upperArm_l.connectedBody.transform;
+        Transform upperArmR = hj_upperArm_r.connectedBody.transform;
+        Transform forearmL = upperArmL.GetChild(0);
+        Transform forearmR = upperArmR.GetChild(0);
+        Transform handL = forearmL.GetChild(0);
+        Transform handR = forearmR.GetChild(0);
         // The arm colliders are turned off so that flailing limbs cannot knock the body over once
         // it has landed.
-        transform.collider.enabled = false;
-        transform2.collider.enabled = false;
-        child.collider.enabled = false;
-        child2.collider.enabled = false;
-        child3.collider.enabled = false;
-        child4.collider.enabled = false;
+        upperArmL.collider.enabled = false;
+        upperArmR.collider.enabled = false;
+        forearmL.collider.enabled = false;
+        forearmR.collider.enabled = false;
+        handL.collider.enabled = false;
+        handR.collider.enabled = false;
         pelvis_rb.constraints = RigidbodyConstraints.None;
         pelvis_rb.drag = 20f;
         foot_l_rb.velocity = Vector3.zero;
@@ -533,7 +533,7 @@ public class Player : BaseMonoBehaviour
         {
             return;
         }
-        if ((bool)mUI)
+        if (mUI)
         {
             mUI.uiGame.StopCount();
         }
@@ -568,49 +568,49 @@ public class Player : BaseMonoBehaviour
         js_foot_r.spring = 0.5f;
         js_upperArm_l.spring = 0.5f;
         js_upperArm_r.spring = 0.5f;
-        Transform transform = hj_upperArm_l.connectedBody.transform;
-        Transform transform2 = hj_upperArm_r.connectedBody.transform;
-        Transform child = transform.GetChild(0);
-        Transform child2 = transform2.GetChild(0);
-        Transform child3 = child.GetChild(0);
-        Transform child4 = child2.GetChild(0);
+        Transform upperArmL = hj_upperArm_l.connectedBody.transform;
+        Transform upperArmR = hj_upperArm_r.connectedBody.transform;
+        Transform forearmL = upperArmL.GetChild(0);
+        Transform forearmR = upperArmR.GetChild(0);
+        Transform handL = forearmL.GetChild(0);
+        Transform handR = forearmR.GetChild(0);
         // Creates new rigidbodies and hinges for the forearms and hands so they dangle loosely
         // after a crash.
-        AddHingeJoint(transform, child, 0.7f, Vector3.up, -135f, 0f);
-        AddHingeJoint(transform2, child2, 0.7f, Vector3.up, -135f, 0f);
-        AddHingeJoint(child, child3, 0.3f, Vector3.forward, -60f, 60f);
-        AddHingeJoint(child2, child4, 0.3f, Vector3.forward, -60f, 60f);
+        AddHingeJoint(upperArmL, forearmL, 0.7f, Vector3.up, -135f, 0f);
+        AddHingeJoint(upperArmR, forearmR, 0.7f, Vector3.up, -135f, 0f);
+        AddHingeJoint(forearmL, handL, 0.3f, Vector3.forward, -60f, 60f);
+        AddHingeJoint(forearmR, handR, 0.3f, Vector3.forward, -60f, 60f);
         Invoke("End", 2f);
     }
 
     private HingeJoint AddHingeJoint(Transform parent, Transform child, float mass, Vector3 axis, float min, float max)
     {
-        HingeJoint hingeJoint = parent.gameObject.AddComponent<HingeJoint>();
-        Rigidbody rigidbody = child.gameObject.AddComponent<Rigidbody>();
-        rigidbody.mass = mass;
-        hingeJoint.connectedBody = rigidbody;
-        hingeJoint.anchor = parent.InverseTransformPoint(child.position);
-        hingeJoint.axis = axis;
-        hingeJoint.autoConfigureConnectedAnchor = true;
-        hingeJoint.useSpring = true;
+        HingeJoint joint = parent.gameObject.AddComponent<HingeJoint>();
+        Rigidbody body = child.gameObject.AddComponent<Rigidbody>();
+        body.mass = mass;
+        joint.connectedBody = body;
+        joint.anchor = parent.InverseTransformPoint(child.position);
+        joint.axis = axis;
+        joint.autoConfigureConnectedAnchor = true;
+        joint.useSpring = true;
         JointSpring jointSpring = default(JointSpring);
         jointSpring.spring = 0.5f;
         jointSpring.damper = 0f;
         jointSpring.targetPosition = 0f;
-        hingeJoint.spring = jointSpring;
-        hingeJoint.useMotor = false;
-        hingeJoint.useLimits = true;
-        hingeJoint.limits = new JointLimits
+        joint.spring = jointSpring;
+        joint.useMotor = false;
+        joint.useLimits = true;
+        joint.limits = new JointLimits
         {
             min = min,
             max = max,
             minBounce = 0f,
             maxBounce = 0f
         };
-        hingeJoint.breakForce = float.PositiveInfinity;
-        hingeJoint.breakTorque = float.PositiveInfinity;
-        hingeJoint.enableCollision = false;
-        return hingeJoint;
+        joint.breakForce = float.PositiveInfinity;
+        joint.breakTorque = float.PositiveInfinity;
+        joint.enableCollision = false;
+        return joint;
     }
 
     public float jumpPassedTime
@@ -659,7 +659,7 @@ public class Player : BaseMonoBehaviour
     {
         mState = PlayerState.Jumped;
         Jumping();
-        if ((bool)mUI)
+        if (mUI)
         {
             mUI.uiGame.StartCount();
         }
@@ -674,13 +674,13 @@ public class Player : BaseMonoBehaviour
         {
             // The impulse follows the line from the feet's midpoint to the pelvis, so body lean
             // sets the launch direction. The gainer jump force was already cut to 80% in Start.
-            Vector3 vector = (pelvis_rb.position - Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f)).normalized;
-            pelvis_rb.AddForce(vector * mJumpForce * Time.fixedDeltaTime, ForceMode.Impulse);
+            Vector3 dir = (pelvis_rb.position - Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f)).normalized;
+            pelvis_rb.AddForce(dir * mJumpForce * Time.fixedDeltaTime, ForceMode.Impulse);
         }
         else
         {
-            Vector3 vector2 = (pelvis_rb.position - Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f)).normalized;
-            pelvis_rb.AddForce(vector2 * mJumpForce * Time.fixedDeltaTime, ForceMode.Impulse);
+            Vector3 dir = (pelvis_rb.position - Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f)).normalized;
+            pelvis_rb.AddForce(dir * mJumpForce * Time.fixedDeltaTime, ForceMode.Impulse);
         }
     }
 
@@ -747,45 +747,43 @@ public class Player : BaseMonoBehaviour
             Crash();
             return;
         }
-        Vector3 vector = Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f);
-        Vector3 vector2 = vector - head.position;
-        Vector3 forward = base.transform.forward;
+        Vector3 landPoint = Vector3.Lerp(foot_l_rb.position, foot_r_rb.position, 0.5f);
+        Vector3 headToFeet = landPoint - head.position;
+        Vector3 forward = transform.forward;
         // This is the body's tilt away from perpendicular to forward, where 0 means the head is
         // straight above the feet. A normal jump accepts tilt from -32 to 48 degrees; a gainer
         // accepts -48 to 32 degrees, and its feet must point back past 120 degrees.
-        float num = Vector3.Angle(vector2, forward) - 90f;
-        Vector3 vector3 = (foot_l_rb.transform.forward + foot_r_rb.transform.forward) * -0.5f;
-        float num2 = Vector3.Angle(forward, vector3);
-        bool flag = false;
-        float num3 = 40f;
-        float num4 = 8f;
-        flag = ((!isGainer) ? (num > 0f - num3 + num4 && num < num3 + num4 && num2 < 60f) : (num > 0f - num3 - num4 && num < num3 - num4 && num2 > 120f));
-        if (flag)
+        float tilt = Vector3.Angle(headToFeet, forward) - 90f;
+        Vector3 feetDir = (foot_l_rb.transform.forward + foot_r_rb.transform.forward) * -0.5f;
+        float feetAngle = Vector3.Angle(forward, feetDir);
+        float maxTilt = 40f;
+        float tiltBias = 8f;
+        bool isUpright = isGainer ? (tilt > -maxTilt - tiltBias && tilt < maxTilt - tiltBias && feetAngle > 120f) : (tilt > -maxTilt + tiltBias && tilt < maxTilt + tiltBias && feetAngle < 60f);
+        if (isUpright)
         {
             if (isGainer)
             {
                 // The judged landing point is moved 1 cm in the direction of travel before it is
                 // scored.
-                vector -= 0.01f * mTrans.forward;
+                landPoint -= 0.01f * mTrans.forward;
             }
             else
             {
-                vector += 0.01f * mTrans.forward;
+                landPoint += 0.01f * mTrans.forward;
             }
-            if ((bool)mGame)
+            if (mGame)
             {
-                mGame.InFrontOfTarget(vector);
-                mGame.BehindTarget(vector);
-                mGame.InShadow(vector);
-                mMul = mGame.GetMultiplier(vector);
-                mLandDst = mTrans.InverseTransformPoint(vector).z.Abs();
+                mGame.InFrontOfTarget(landPoint);
+                mGame.BehindTarget(landPoint);
+                mGame.InShadow(landPoint);
+                mMul = mGame.GetMultiplier(landPoint);
+                mLandDst = mTrans.InverseTransformPoint(landPoint).z.Abs();
                 mUI.uiGame.MulScore(mMul);
-                int num5 = 0;
                 // Picks the effect tier from the multiplier: above 1.9 gives 3, above 1.4 gives 2,
                 // above 1.1 gives 1, otherwise 0.
-                num5 = ((!(mMul > 1.9f)) ? ((!(mMul > 1.4f)) ? ((!(mMul > 1.1f)) ? 0 : 1) : 2) : 3);
-                mEffectLand = ResCenter.InstantiateRes("Game/Effect/Land_" + num5);
-                mEffectLand.transform.SetPos(vector);
+                int tier = mMul > 1.9f ? 3 : mMul > 1.4f ? 2 : mMul > 1.1f ? 1 : 0;
+                mEffectLand = ResCenter.InstantiateRes("Game/Effect/Land_" + tier);
+                mEffectLand.transform.SetPos(landPoint);
                 if (!string.IsNullOrEmpty(mLandObjName))
                 {
                     if (mLandObjName.Contains("Platform"))
@@ -861,7 +859,7 @@ public class Player : BaseMonoBehaviour
     {
         if (mState != PlayerState.Landed && !mHasInvoked)
         {
-            if ((bool)mGame && part.Contains("Head"))
+            if (mGame && part.Contains("Head"))
             {
                 mGame.HeadShot();
             }
@@ -874,7 +872,7 @@ public class Player : BaseMonoBehaviour
     {
         if (mState != PlayerState.Landed && !mHasInvoked)
         {
-            if ((bool)mGame)
+            if (mGame)
             {
                 if (part.Contains("Head"))
                 {
@@ -918,7 +916,7 @@ public class Player : BaseMonoBehaviour
 
     private void End()
     {
-        if ((bool)mGame)
+        if (mGame)
         {
             mGame.TryEnd();
         }
@@ -928,10 +926,10 @@ public class Player : BaseMonoBehaviour
 
     private void CheckForFlip()
     {
-        Vector3 normalized = (head.position - foot_l_rb.position).normalized;
+        Vector3 bodyDir = (head.position - foot_l_rb.position).normalized;
         // A flip is counted when the head passes below the foot (y < -0.9). The latch only resets
         // once the head is back above (y > 0.9), so a single rotation cannot be counted twice.
-        if (normalized.y < -0.9f && mIsUp)
+        if (bodyDir.y < -0.9f && mIsUp)
         {
             mIsUp = false;
             mFlipCount++;
@@ -940,7 +938,7 @@ public class Player : BaseMonoBehaviour
                 mFlipInterval = Time.time - mLastFlipTime;
             }
             mLastFlipTime = Time.time;
-            if ((bool)mUI)
+            if (mUI)
             {
                 // Each flip scores more than the one before: 10, then 20, then 30, and so on.
                 mUI.uiGame.AddScore(mFlipCount * 10);
@@ -950,7 +948,7 @@ public class Player : BaseMonoBehaviour
                 mAudio.PlaySound("roll");
             }
         }
-        if (normalized.y > 0.9f && !mIsUp)
+        if (bodyDir.y > 0.9f && !mIsUp)
         {
             mIsUp = true;
         }
@@ -968,18 +966,18 @@ public class Player : BaseMonoBehaviour
 
     public void BounceToTarget(Transform origin, Transform target, GameObject collisionPart, float t)
     {
-        string name = collisionPart.name;
-        if (mOnlyUseFoot && !name.Contains("Foot") && !name.Contains("Calf"))
+        string part = collisionPart.name;
+        if (mOnlyUseFoot && !part.Contains("Foot") && !part.Contains("Calf"))
         {
             mOnlyUseFoot = false;
         }
         // Ignores a bounce toward the same target again, arm and hand contacts, and any contact
         // more than 0.1 s after a crash.
-        if (mTarget == target || (mIsCrashed && !(Time.time - mCrashTime < 0.1f)) || name.Contains("UpperArm") || name.Contains("Forearm") || name.Contains("Hand"))
+        if (mTarget == target || (mIsCrashed && Time.time - mCrashTime >= 0.1f) || part.Contains("UpperArm") || part.Contains("Forearm") || part.Contains("Hand"))
         {
             return;
         }
-        if ((bool)mAudio)
+        if (mAudio)
         {
             mAudio.PlaySound("Bounce");
         }
@@ -989,11 +987,11 @@ public class Player : BaseMonoBehaviour
         }
         // Horizontal speed is chosen to cover the offset in time t. The vertical speed is then
         // overwritten with 1.75·t, for example 1.75 when t is 1.
-        Vector3 vector = (target.position - origin.position) / t;
-        vector.y = 1.75f * t;
+        Vector3 velocity = (target.position - origin.position) / t;
+        velocity.y = 1.75f * t;
         for (int i = 0; i < mRigidbodies.Length; i++)
         {
-            mRigidbodies[i].velocity = vector;
+            mRigidbodies[i].velocity = velocity;
         }
         mTarget = target;
     }
