@@ -65,7 +65,7 @@ public static class Phone
             _xScale = MAX / Screen.width;
             _yScale = MIN / Screen.height;
 
-            ratio = (float)Screen.height / (float)Screen.width;
+            ratio = (float)Screen.height / Screen.width;
         }
         //竖屏
         else
@@ -78,7 +78,7 @@ public static class Phone
             _xScale = MIN / Screen.width;
             _yScale = MAX / Screen.height;
 
-            ratio = (float)Screen.width / (float)Screen.height;
+            ratio = (float)Screen.width / Screen.height;
         }
 
         // deviceRatio is always at least 1. Example: a 1920x1080 landscape screen gives ratio

@@ -6,7 +6,7 @@ public class PlayerFollow : BaseMonoBehaviour
 
     private void Update()
     {
-        if ((bool)mPlayer)
+        if (mPlayer)
         {
             // The follower closes about 3·dt of the gap each frame, which is roughly 5% at 60 fps.
             mTrans.position = Vector3.Lerp(mTrans.position, mPlayer.position, Time.deltaTime * 3f);
@@ -17,6 +17,6 @@ public class PlayerFollow : BaseMonoBehaviour
     {
         mPlayer = player;
         // Snaps to the player at once so the follower does not drift in from its old position.
-        base.transform.SetPos(mPlayer.position);
+        transform.SetPos(mPlayer.position);
     }
 }

@@ -13,12 +13,12 @@ public class Rotater : MonoBehaviour
 
 	private void Start()
 	{
-		base.transform.SetLocalEulerAngles(angle * Vector3.up);
+		transform.SetLocalEulerAngles(angle * Vector3.up);
 		Sequence sequence = DOTween.Sequence();
 		// Relative rotations: -2*angle then +2*angle returns exactly to the start pose, so the
 		// loop never drifts.
-		sequence.Append(base.transform.DORotate(-2f * angle * Vector3.up, period * 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad));
-		sequence.Append(base.transform.DORotate(2f * angle * Vector3.up, period * 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad));
+		sequence.Append(transform.DORotate(-2f * angle * Vector3.up, period * 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad));
+		sequence.Append(transform.DORotate(2f * angle * Vector3.up, period * 0.5f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutQuad));
 		sequence.SetLoops(-1);
 	}
 }

@@ -89,7 +89,7 @@ public class Shadow : MonoBehaviour
 	{
 		if (Phone.IsLittlePhone)
 		{
-			base.gameObject.Active(false);
+			gameObject.Active(false);
 			return;
 		}
 		// Casters are removed from the receiver mask so a character never receives its own
@@ -107,11 +107,11 @@ public class Shadow : MonoBehaviour
 		mShadowMap.useMipMap = false;
 		// One hidden object carries both the camera and the projector, so they share position and
 		// light direction.
-		GameObject gameObject = new GameObject("_ShadowProjector");
-		gameObject.hideFlags = HideFlags.HideAndDontSave;
-		shadowProjectorTrans = gameObject.transform;
+		GameObject projectorGO = new GameObject("_ShadowProjector");
+		projectorGO.hideFlags = HideFlags.HideAndDontSave;
+		shadowProjectorTrans = projectorGO.transform;
 		shadowProjectorTrans.eulerAngles = lightEulerAngles;
-		shadowCamera = gameObject.AddComponent<Camera>();
+		shadowCamera = projectorGO.AddComponent<Camera>();
 		shadowCamera.clearFlags = CameraClearFlags.SolidColor;
 		// White background means "no shadow", since the projector blends by multiplying with the
 		// scene.
@@ -124,7 +124,7 @@ public class Shadow : MonoBehaviour
 		shadowCamera.orthographicSize = viewSize;
 		// A negative near plane lets the ortho camera capture casters behind its own position,
 		// covering a 2*viewSize deep box around the target.
-		shadowCamera.nearClipPlane = 0f - viewSize;
+		shadowCamera.nearClipPlane = -viewSize;
 		shadowCamera.farClipPlane = viewSize;
 		if (useBlur)
 		{
@@ -136,7 +136,7 @@ public class Shadow : MonoBehaviour
 		Material material;
 		// With a fall-off texture the shadow fades with distance; without one the simpler material
 		// is used.
-		if ((bool)fallOffTex)
+		if (fallOffTex)
 		{
 			material = mProjectorMat;
 			material.SetTexture("_FalloffTex", fallOffTex);
@@ -148,14 +148,14 @@ public class Shadow : MonoBehaviour
 		material.shader.hideFlags = HideFlags.HideAndDontSave;
 		material.hideFlags = HideFlags.HideAndDontSave;
 		material.SetTexture("_ShadowTex", mShadowMap);
-		shadowProjector = gameObject.AddComponent<Projector>();
+		shadowProjector = projectorGO.AddComponent<Projector>();
 		shadowProjector.orthographic = true;
 		shadowProjector.ignoreLayers = ~(int)shadowReceiverLayer;
 		shadowProjector.material = material;
 		shadowProjector.orthoGraphicSize = viewSize;
 		// Starts the projection slightly behind the target; with viewSize 2.5 and shadowDistance
 		// 10 the range is -0.5 to 9.5.
-		shadowProjector.nearClipPlane = (0f - viewSize) * 0.2f;
+		shadowProjector.nearClipPlane = -viewSize * 0.2f;
 		shadowProjector.farClipPlane = shadowProjector.nearClipPlane + shadowDistance;
 		// Brightness 0 gives black silhouettes; 1 gives white, which multiplies to no visible
 		// shadow.
@@ -166,14 +166,14 @@ public class Shadow : MonoBehaviour
 	{
 		// The projector object and shadow map are rebuilt on each OnEnable, so they must be
 		// destroyed here to avoid leaking one set per toggle.
-		if ((bool)shadowProjectorTrans)
+		if (shadowProjectorTrans)
 		{
 			Object.DestroyImmediate(shadowProjectorTrans.gameObject);
 			shadowProjectorTrans = null;
 		}
 		shadowCamera = null;
 		shadowProjector = null;
-		if ((bool)mShadowMap)
+		if (mShadowMap)
 		{
 			Object.DestroyImmediate(mShadowMap);
 			mShadowMap = null;
@@ -183,7 +183,7 @@ public class Shadow : MonoBehaviour
 	private void LateUpdate()
 	{
 		// Only position follows; the light direction stays fixed at lightEulerAngles.
-		if ((bool)target)
+		if (target)
 		{
 			shadowProjectorTrans.position = target.position;
 		}

@@ -25,14 +25,14 @@ public class ShadowBlur : MonoBehaviour
 	{
 		// Turns itself off when image effects or the blur shader are unsupported, leaving the
 		// shadow map unblurred.
-		base.enabled = SystemInfo.supportsImageEffects && (!mMat.shader || mMat.shader.isSupported);
+		enabled = SystemInfo.supportsImageEffects && (!mMat.shader || mMat.shader.isSupported);
 	}
 
 	private void OnRenderImage(RenderTexture sourceTexture, RenderTexture destTexture)
 	{
 		// If the blur shader was not found, the image is copied through unchanged so the shadow
 		// map still fills.
-		if ((bool)mMat.shader)
+		if (mMat.shader)
 		{
 			Graphics.Blit(sourceTexture, destTexture, mMat);
 		}
@@ -44,7 +44,7 @@ public class ShadowBlur : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)mCurMat)
+		if (mCurMat)
 		{
 			Object.DestroyImmediate(mCurMat);
 		}

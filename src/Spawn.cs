@@ -14,7 +14,7 @@ public class Spawn : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)player)
+		if (player)
 		{
 			Tools.Destroy(player.gameObject);
 			player = null;
@@ -24,7 +24,7 @@ public class Spawn : MonoBehaviour
 	public void Init()
 	{
 		// Keeps an existing player and only reattaches the follow camera to it.
-		if ((bool)player)
+		if (player)
 		{
 			playerFollow.SetPlayer(player.pelvis_rb.transform);
 		}
@@ -36,13 +36,13 @@ public class Spawn : MonoBehaviour
 
 	public void RecreatePlayer()
 	{
-		if ((bool)player)
+		if (player)
 		{
 			Tools.Destroy(player.gameObject);
 		}
 		// Uses the saved character choice when prefs exist, otherwise the one set on the game
 		// manager.
-		if ((bool)GlobalSingleton<PrefsManager>.Instance)
+		if (GlobalSingleton<PrefsManager>.Instance)
 		{
 			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + GlobalSingleton<PrefsManager>.Instance.curNinja.id.ToD2()).GetComponent<Player>();
 		}
@@ -50,7 +50,7 @@ public class Spawn : MonoBehaviour
 		{
 			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + SceneSingleton<GameManager>.Instance.ninja.ToD2()).GetComponent<Player>();
 		}
-		player.transform.SetParentAndReset(base.transform);
+		player.transform.SetParentAndReset(transform);
 		playerFollow.SetPlayer(player.pelvis_rb.transform);
 	}
 
@@ -79,12 +79,12 @@ public class Spawn : MonoBehaviour
 	{
 		// A point inside ranges[2] counts as neither in front nor behind; both tests compare local
 		// z with that zone's local z.
-		return !ranges[2].IsInRange(pos) && base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z;
+		return !ranges[2].IsInRange(pos) && transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z;
 	}
 
 	public bool IsBehind(Vector3 pos)
 	{
-		return !ranges[2].IsInRange(pos) && base.transform.InverseTransformPoint(pos).z < ranges[2].transform.localPosition.z;
+		return !ranges[2].IsInRange(pos) && transform.InverseTransformPoint(pos).z < ranges[2].transform.localPosition.z;
 	}
 
 	/// <summary>
@@ -95,9 +95,9 @@ public class Spawn : MonoBehaviour
 		return id switch
 		{
 			0 => true, 
-			1 => base.transform.InverseTransformPoint(pos).z > -5f, 
-			3 => ranges[2].IsInRange(pos) || base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
-			5 => ranges[2].IsInRange(pos) || base.transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
+			1 => transform.InverseTransformPoint(pos).z > -5f, 
+			3 => ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
+			5 => ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
 			_ => false, 
 		};
 	}

@@ -69,7 +69,7 @@ public class UIAnim : MonoBehaviour
           Tools.ExecuteAction(onComplete);
           // Time scale only comes back after onComplete runs and the wipe has finished.
           Time.timeScale = 1f;
-          base.gameObject.Active(false);
+          gameObject.Active(false);
         });
     }
   }

@@ -61,7 +61,7 @@ public class UIBack : MonoBehaviour
       mUI = SceneSingleton<UIManager>.Instance;
       mGameMain = GlobalSingleton<GameMain>.Instance;
     }
-    if ((bool)mGameMain)
+    if (mGameMain)
     {
       mGameMain.TryShowBanner();
     }
@@ -71,7 +71,7 @@ public class UIBack : MonoBehaviour
     Level level;
     // Without prefs a default LevelInfo and Level are used, so the labels still get values instead
     // of throwing.
-    if ((bool)mPrefs)
+    if (mPrefs)
     {
       levelInfo = mPrefs.curLevelInfo;
       level = mPrefs.curLevelData;
@@ -140,7 +140,7 @@ public class UIBack : MonoBehaviour
 
   public void OnBtnYesClick()
   {
-    if ((bool)mGameMain)
+    if (mGameMain)
     {
       // The callback is set before trying the ad, so closing the interstitial still leads to the
       // menu; if no ad shows, the menu opens right away.
@@ -164,7 +164,7 @@ public class UIBack : MonoBehaviour
 
   private void ToMainMenu()
   {
-    if ((bool)mGameMain)
+    if (mGameMain)
     {
       mGameMain.GoToMainMenu();
     }
@@ -181,6 +181,6 @@ public class UIBack : MonoBehaviour
   {
     Platform.ForceHideAdsBannner();
     Time.timeScale = 1f;
-    base.gameObject.Active(false);
+    gameObject.Active(false);
   }
 }

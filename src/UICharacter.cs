@@ -72,7 +72,7 @@ public class UICharacter : MonoBehaviour
   /// </summary>
   private void OnEnable()
   {
-    if ((bool)mCharacter)
+    if (mCharacter)
     {
       mCharacter.SetLocalEulerAngles(180f * Vector3.up);
       // Cancelling first keeps repeated enables from stacking PlayAnim invoke chains.
@@ -99,7 +99,7 @@ public class UICharacter : MonoBehaviour
     Tools.Active(mCam, false);
     Tools.ActiveGO(mPlane, false);
     Tools.ActiveGO(mCharacter, false);
-    if (points != null && (bool)points[mIndex])
+    if (points != null && points[mIndex])
     {
       points[mIndex].SetSprite("fanye01");
     }
@@ -107,7 +107,7 @@ public class UICharacter : MonoBehaviour
     {
       for (int i = 0; i < mDisplays.Length; i++)
       {
-        if ((bool)mDisplays[i])
+        if (mDisplays[i])
         {
           mDisplays[i].Hide();
         }
@@ -193,7 +193,7 @@ public class UICharacter : MonoBehaviour
 
   private void PlayAnim()
   {
-    if ((bool)mAnim && mAnim.isActiveAndEnabled)
+    if (mAnim && mAnim.isActiveAndEnabled)
     {
       mAnim.SetTrigger("DoPlay");
     }
@@ -225,7 +225,7 @@ public class UICharacter : MonoBehaviour
     UnityEngine.Object.Destroy(mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material);
     UnityEngine.Object.Destroy(mCharacter.gameObject);
     CreateCharacter();
-    if ((bool)GlobalSingleton<AudioManager>.Instance)
+    if (GlobalSingleton<AudioManager>.Instance)
     {
       GlobalSingleton<AudioManager>.Instance.PlaySound("change");
     }
@@ -296,7 +296,7 @@ public class UICharacter : MonoBehaviour
     {
       isTweening = false;
       SceneSingleton<UIMain>.Instance.GoToMainMenu();
-      base.gameObject.Active(false);
+      gameObject.Active(false);
     });
   }
 

@@ -19,6 +19,6 @@ public class UIExit : MonoBehaviour
 
   public void Back()
   {
-    base.gameObject.Active(false);
+    gameObject.Active(false);
   }
 }

@@ -151,7 +151,7 @@ public class UIFinal : MonoBehaviour
             // The bar is filled at one unit per second, so it takes as many seconds as its end
             // fraction. The pulse loops once every 0.06 s over that span. ToEven keeps the loop
             // count even, so the yoyo ends back at scale 1.
-            mSequence.AppendCallback(() => progressAll.DOScaleNew(1, 1.02f, 0.06f).SetLoops(((float)(end / 0.06f)).ToEven(), LoopType.Yoyo).SetEase(Ease.Linear));
+            mSequence.AppendCallback(() => progressAll.DOScaleNew(1, 1.02f, 0.06f).SetLoops((end / 0.06f).ToEven(), LoopType.Yoyo).SetEase(Ease.Linear));
 
             mSequence.Append(progress.DOValue(0, end, end).OnUpdate(() => {
                 for (int i = 0; i < 2; i ++) {
@@ -425,7 +425,7 @@ public class UIFinal : MonoBehaviour
 						gold2.delay = goldDelay;
 						gold2.Play();
 
-						((Component)gold2).transform
+						gold2.transform
 							.DOLocalMoveXYNew(gold2StartPos, mUI.uiGame.GetGoldLocalPos(), lifeTime - goldDelay)
 							.SetDelay(goldDelay)
 							.SetEase(Ease.InQuad).OnComplete(() => {
@@ -439,8 +439,8 @@ public class UIFinal : MonoBehaviour
 
                 mSequence.AppendInterval(0.6f);
 
-				mSequence.Append(((Component)gold1).transform
-						.DOLocalMoveXYNew(mUI.GetUILocalPos((Component)progress), mUI.uiGame.GetGoldLocalPos(), lifeTime - goldDelay)
+				mSequence.Append(gold1.transform
+						.DOLocalMoveXYNew(mUI.GetUILocalPos(progress), mUI.uiGame.GetGoldLocalPos(), lifeTime - goldDelay)
 						.SetEase(Ease.InQuad));
 			} else {
 				if (hasGold2) {
@@ -449,7 +449,7 @@ public class UIFinal : MonoBehaviour
 						gold2.delay = goldDelay;
 						gold2.Play();
 					});
-					mSequence.Append(((Component)gold2).transform
+					mSequence.Append(gold2.transform
 							.DOLocalMoveXYNew(gold2StartPos, mUI.uiGame.GetGoldLocalPos(), lifeTime - goldDelay)
 							.SetDelay(goldDelay)
 							.SetEase(Ease.InQuad));

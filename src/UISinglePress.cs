@@ -14,14 +14,14 @@ public class UISinglePress : UIEventListener
 			mIsPressed = true;
 			mTouchID = UICamera.currentTouchID;
 			if(onPress != null)
-				onPress(base.gameObject, isPressed);
+				onPress(gameObject, isPressed);
 		}
 		else if(!isPressed && mIsPressed && UICamera.currentTouchID == mTouchID)
 		{
 			mIsPressed = false;
 			mTouchID = 4444;
 			if(onPress != null)
-				onPress(base.gameObject, isPressed);
+				onPress(gameObject, isPressed);
 		}
 	}
 

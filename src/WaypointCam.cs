@@ -16,7 +16,7 @@ public class WaypointCam : MonoBehaviour{
 	void OnDrawGizmos() {
 		if(draw){
 			// Also overwrites the shared static array whenever gizmos draw, in edit mode too.
-			waypoints = gameObject.GetComponentsInChildren<Transform>() as Transform[];
+			waypoints = gameObject.GetComponentsInChildren<Transform>();
 
 			foreach(Transform waypoint in waypoints)
 			{
