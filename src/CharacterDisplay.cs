@@ -28,8 +28,8 @@ public class CharacterDisplay : MonoBehaviour
 	private UIMain mUIMain;
 
 	/// <summary>
-	/// i is zero-based. From line 516 on it is one-based, so each display gets its own camera name
-	/// and is stacked 128 units apart in Y.
+	/// i is zero-based. After the increment it is one-based, so each display gets its own camera
+	/// name and is stacked 128 units apart in Y.
 	/// </summary>
 	public void Init(int i, UIEventListener target)
 	{

@@ -9,10 +9,10 @@ public class GoodPhone : MonoBehaviour
         // sparing weaker devices the draw cost.
         if (!Phone.IsLittlePhone)
         {
-            Transform child = transform;
-            for (int i = 0; i < child.childCount; i++)
+            Transform trans = transform;
+            for (int i = 0; i < trans.childCount; i++)
             {
-                child.GetChild(i).ActiveGO(true);
+                trans.GetChild(i).ActiveGO(true);
             }
             StaticBatchingUtility.Combine(gameObject);
         }

@@ -33,16 +33,16 @@ public static class NGUIExtension
 		// Worked example: a 100x50 box has ratio 2. A 200x50 icon has ratio 4, which is wider, so
 		// the result is 100 wide and 100/4 = 25 tall before ToEven.
 		float ratio = (float) width / height;
-		float icionRatio = (float) sd.width / sd.height;
+		float iconRatio = (float) sd.width / sd.height;
 		
 		// height must be non-zero. Otherwise both ratios come from a division by zero.
-		if (icionRatio > ratio)
+		if (iconRatio > ratio)
 		{
-			sprite.SetDimensions(width, (width / icionRatio).ToEven());
+			sprite.SetDimensions(width, (width / iconRatio).ToEven());
 		}
 		else
 		{
-			sprite.SetDimensions((height * icionRatio).ToEven(), height);
+			sprite.SetDimensions((height * iconRatio).ToEven(), height);
 		}
 		
 		return sprite; 

@@ -196,7 +196,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 				Flurry.LogOnceEvent("Progress", "progress_mission", curStage + 1);
 			}
 			if (standard && special) {
-				Flurry.LogOnceEvent("Progress", "progress_all", curStage + 1);;
+				Flurry.LogOnceEvent("Progress", "progress_all", curStage + 1);
 			}
 
 			// 由于最后一个场景，不在最后选择列表内，所以可以不考虑

@@ -93,12 +93,12 @@ public class UIBack : MonoBehaviour
       medal1.Active(true);
       // Reaching score2 alone gives icon_score03; reaching score3 as well switches it to
       // icon_score02.
-      string text = "icon_score03";
+      string spriteName = "icon_score03";
       if (levelInfo.maxScore >= level.score3)
       {
-        text = "icon_score02";
+        spriteName = "icon_score02";
       }
-      medal1.GetComponent<UISprite>().SetSprite(text);
+      medal1.GetComponent<UISprite>().SetSprite(spriteName);
     }
     else
     {

@@ -59,8 +59,7 @@ public class UICharacter : MonoBehaviour
     {
       mDisplays[i].changeCharacter = ChangeCharacter;
     }
-    UIEventListener component = character.GetComponent<UIEventListener>();
-    component.onDrag = OnCharacterDrag;
+    character.GetComponent<UIEventListener>().onDrag = OnCharacterDrag;
     scrollBg.onDragStart = OnDragScrollBgStart;
     scrollBg.onDrag = OnDragScrollBg;
     scrollBg.onDragEnd = OnDragScrollBgEnd;
@@ -130,18 +129,18 @@ public class UICharacter : MonoBehaviour
       useMipMap = false
     };
     mCam = new GameObject("SkinCamera");
-    Camera camera = mCam.AddComponent<Camera>();
-    camera.clearFlags = CameraClearFlags.SolidColor;
+    Camera cam = mCam.AddComponent<Camera>();
+    cam.clearFlags = CameraClearFlags.SolidColor;
     // Multiplying the whole colour gives (0.3, 0.3, 0.3, 0) as the clear colour.
-    camera.backgroundColor = new Color(1f, 1f, 1f, 0f) * 0.3f;
-    camera.cullingMask = LayerMask.GetMask("Display");
-    camera.fieldOfView = 20f;
-    camera.farClipPlane = 20f;
+    cam.backgroundColor = new Color(1f, 1f, 1f, 0f) * 0.3f;
+    cam.cullingMask = LayerMask.GetMask("Display");
+    cam.fieldOfView = 20f;
+    cam.farClipPlane = 20f;
     // Negative depth makes this camera render before the main cameras, into its own texture only.
-    camera.depth = -2f;
-    camera.targetTexture = renderTexture;
-    camera.useOcclusionCulling = false;
-    camera.ResetAspect();
+    cam.depth = -2f;
+    cam.targetTexture = renderTexture;
+    cam.useOcclusionCulling = false;
+    cam.ResetAspect();
     mCam.transform.SetPos(new Vector3(0f, 1.5f, -7.55f)).SetEulerAngles(new Vector3(5f, 0f, 0f));
     CreateCharacter();
     character.mainTexture = renderTexture;
@@ -157,15 +156,15 @@ public class UICharacter : MonoBehaviour
     if (mDisplays == null)
     {
       mDisplays = new CharacterDisplay[Data.NinjaList.Count];
-      GameObject original = ResCenter.LoadPrefab("UI/Ninja");
+      GameObject prefab = ResCenter.LoadPrefab("UI/Ninja");
       for (int i = 0; i < mDisplays.Length; i++)
       {
-        GameObject obj = NGUITools.AddChild(scroller.gameObject, original);
+        GameObject obj = NGUITools.AddChild(scroller.gameObject, prefab);
         // Eight cards fit on a page in two rows of four, and each later page starts four columns
         // further right. For example, i=9 lands at column 5, row 0.
-        int num = i % 4 + i / 8 * 4;
-        int num2 = i / 4 % 2;
-        obj.transform.SetLocalPos(new Vector3(-284 + 190 * num, 120 - 230 * num2, 0f));
+        int column = i % 4 + i / 8 * 4;
+        int row = i / 4 % 2;
+        obj.transform.SetLocalPos(new Vector3(-284 + 190 * column, 120 - 230 * row, 0f));
         mDisplays[i] = obj.GetComponent<CharacterDisplay>();
       }
     }
@@ -174,8 +173,7 @@ public class UICharacter : MonoBehaviour
   private void CreateCharacter()
   {
     mCharacter = ResCenter.InstantiateRes("Game/Display/Ninja_" + Data.NinjaList[mI].id.ToD2()).transform;
-    Material material = mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material;
-    material.SetFloat("_IsOpen", 1f);
+    mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material.SetFloat("_IsOpen", 1f);
     mCharacter.SetLocalEulerAngles(180f * Vector3.up);
     mAnim = mCharacter.GetComponent<Animator>();
     // On small phones the animator is turned off and dropped, so PlayAnim only reschedules itself.
@@ -257,17 +255,15 @@ public class UICharacter : MonoBehaviour
       if (mIndex > 0)
       {
         points[mIndex].SetSprite("fanye01");
-        int num = mIndex - 1;
-        mIndex = num;
-        points[num].SetSprite("fanye02");
+        mIndex--;
+        points[mIndex].SetSprite("fanye02");
       }
     }
     else if (mOffset < -128f && mIndex < 1)
     {
       points[mIndex].SetSprite("fanye01");
-      int num = mIndex + 1;
-      mIndex = num;
-      points[num].SetSprite("fanye02");
+      mIndex++;
+      points[mIndex].SetSprite("fanye02");
     }
     scroller.DOLocalMoveX(mIndex * -760, 0.4f);
   }

@@ -241,7 +241,7 @@ public class UIFinal : MonoBehaviour
 				int gold = GetLevelGold(level, sc) - GetLevelGold(level, li.maxScore);
 				// The old best is kept here because SetMaxScore below overwrites li.maxScore. The
 				// new-best badge uses it to skip first clears, when the old best was 0.
-				var maxScroe = li.maxScore;
+				var oldMaxScore = li.maxScore;
 				firstBestLevel = gold > 0;
 				goldAmount += gold;
 				
@@ -253,7 +253,7 @@ public class UIFinal : MonoBehaviour
 				}
 				best.SetText("BEST:  " + sc);
 				
-				if (sc >= level.score2 && maxScroe > 0) {
+				if (sc >= level.score2 && oldMaxScore > 0) {
 					mSequence.AppendCallback(() => {
                         newBest.Active(true);
                         if (li.maxScore > 0 && mAudio) {

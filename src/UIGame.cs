@@ -147,7 +147,7 @@ public class UIGame : MonoBehaviour
     {
         mScore = mScore.RoundToInt();
         // The total before banking, used as the starting value of the count-up animation.
-        int i = (mTotalScore + mScore).RoundToInt();
+        int oldTotal = (mTotalScore + mScore).RoundToInt();
         mScore *= mul;
         mScore = mScore.RoundToInt();
         mTotalScore += mScore;
@@ -177,7 +177,7 @@ public class UIGame : MonoBehaviour
             Tools.KillTweens(mS2);
             mS2 = DOTween.Sequence();
             mS2.AppendInterval(1.3f);
-            mS2.Append(score.DONumber(i,mTotalScore.RoundToInt(),0.4f));
+            mS2.Append(score.DONumber(oldTotal,mTotalScore.RoundToInt(),0.4f));
         }
     }
 

@@ -34,7 +34,7 @@ public class UILevel : MonoBehaviour
             btns[i].onDragEnd = go =>
             {
                 Tools.ExecuteAction(onDragLevelEnd, go);
-            };;
+            };
         }
     }
 
@@ -118,7 +118,7 @@ public class UILevel : MonoBehaviour
                     btns[j].onDragEnd = go =>
                     {
                         Tools.ExecuteAction(onDragLevelEnd, go);
-                    }; ;
+                    };
                 }
             }
             else
@@ -153,7 +153,7 @@ public class UILevel : MonoBehaviour
         // amount, so previews never render another stage's scene.
         go.transform.SetPosX((id + 1) * 1024);
         mCam.transform.SetEulerAngles(new Vector3(37.74619f, 144.5234f, -0.003448486f)).SetPos(
-            new Vector3((id + 1) * 1024 + -29.8f, 40f, 41.9f)); ;
+            new Vector3((id + 1) * 1024 + -29.8f, 40f, 41.9f));
         scene.mainTexture = rt;
 
     }

@@ -8,9 +8,9 @@ public class UILoading : MonoBehaviour
 	{
 	    // The texture height is 40% of the scaled screen width, rounded to even. The label sits a
 	    // quarter of the leftover height below the texture, plus 10.
-	    int i = (Phone.ScaledWidth * 0.4f).ToEven();
+	    int height = (Phone.ScaledWidth * 0.4f).ToEven();
         
-        tex.SetDimensions(Phone.ScaledWidth.CeilToEven(), i);
-	    loading.transform.SetLocalPosY(-i * 0.5f - (Phone.ScaledHeight - i) * 0.25f + 10);
+        tex.SetDimensions(Phone.ScaledWidth.CeilToEven(), height);
+	    loading.transform.SetLocalPosY(-height * 0.5f - (Phone.ScaledHeight - height) * 0.25f + 10);
 	}
 }

@@ -201,10 +201,10 @@ public class UISpin : MonoBehaviour
         mIsShowWin = false;
         effect.PlayIgnoreTime();
         win.Active(true);
-        int i = mAwards[mI%14];
+        int award = mAwards[mI%14];
         if (mPrefs)
         {
-            mPrefs.AddGold(i);
+            mPrefs.AddGold(award);
         }
         if (mUIMain && mUIMain.uiStore.IsGOActive())
         {
@@ -214,7 +214,7 @@ public class UISpin : MonoBehaviour
         {
             mUI.uiStore.ChangeGold();
         }
-        winNum.SetText(i);
+        winNum.SetText(award);
         // Depth 70 puts the background over the wheel for the win panel; WinBack puts it back to
         // 50.
         bg.depth = 70;
