@@ -36,9 +36,9 @@ public class CharacterDisplay : MonoBehaviour
 		if (!mHasInit)
 		{
 			mHasInit = true;
-			mPrefs = GlobalSingleton<PrefsManager>.Instance;
-			mAudio = GlobalSingleton<AudioManager>.Instance;
-			mUIMain = SceneSingleton<UIMain>.Instance;
+			mPrefs = PrefsManager.Instance;
+			mAudio = AudioManager.Instance;
+			mUIMain = UIMain.Instance;
 		}
 
 		mI = i;

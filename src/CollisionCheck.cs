@@ -6,7 +6,7 @@ public class CollisionCheck : MonoBehaviour {
 	private Player mPlayer;
 	// Use this for initialization
 	void Start () {
-		mGame = SceneSingleton<GameManager>.Instance;
+		mGame = GameManager.Instance;
 		mPlayer = GetComponentInParent<Player>();
 	}
 

@@ -9,7 +9,7 @@ public class Ctrl : MonoBehaviour
 	/// </summary>
 	private void Start() 
 	{
-		mGame = SceneSingleton<GameManager>.Instance;
+		mGame = GameManager.Instance;
 		GetComponent<UISinglePress>().onPress = OnTouch;
 	}
 

@@ -48,7 +48,7 @@ public class GameMain : GlobalSingleton<GameMain> {
 		get {
 			// False while the singleton does not exist yet, so early callers see the normal
 			// layout.
-			return GlobalSingleton<GameMain>.Instance && GlobalSingleton<GameMain>.Instance.testType == 2;
+			return GameMain.Instance && GameMain.Instance.testType == 2;
 		}
 	}
 
@@ -65,7 +65,7 @@ public class GameMain : GlobalSingleton<GameMain> {
 
 		DOTween.Init();
 		Data.Init();
-		mPrefs = GlobalSingleton<PrefsManager>.Instance;
+		mPrefs = PrefsManager.Instance;
 
 		// Must run after Data.Init and after testType is read, because it uses level data and
 		// IsBTest.
@@ -99,8 +99,8 @@ public class GameMain : GlobalSingleton<GameMain> {
 			Invoke("CanShowAD", 30);
 			mLastADTime = Time.unscaledTime;
 
-			if (SceneSingleton<TutorialUI>.Instance) {
-				SceneSingleton<TutorialUI>.Instance.StartTutorial();
+			if (TutorialUI.Instance) {
+				TutorialUI.Instance.StartTutorial();
 			}
 		}
 	}
@@ -160,7 +160,7 @@ public class GameMain : GlobalSingleton<GameMain> {
 	// 30s后可以正常展示广告
 	void CanShowAD() {
 		mCanShowAD = true;
-		if (SceneSingleton<UIMain>.Instance) {
+		if (UIMain.Instance) {
 			TryShowBanner();
 		}
 	}

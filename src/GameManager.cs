@@ -33,12 +33,12 @@ public class GameManager : SceneSingleton<GameManager>
 
     void Start()
     {
-        mUI = SceneSingleton<UIManager>.Instance;
-        mGameMain = GlobalSingleton<GameMain>.Instance;
+        mUI = UIManager.Instance;
+        mGameMain = GameMain.Instance;
 
         if (mGameMain) {
-        mPrefs = GlobalSingleton<PrefsManager>.Instance;
-        mAudio = GlobalSingleton<AudioManager>.Instance;
+        mPrefs = PrefsManager.Instance;
+        mAudio = AudioManager.Instance;
         } else {
             mIsNormal = false;
         }
@@ -66,7 +66,7 @@ public class GameManager : SceneSingleton<GameManager>
     private bool isBTest {
         get {
         // A B test scene keeps counting past 5 in the final round instead of resetting to 0.
-        return GameMain.IsBTest && bTest || !GlobalSingleton<GameMain>.Instance && testBTest;
+        return GameMain.IsBTest && bTest || !GameMain.Instance && testBTest;
         }
     }
 

@@ -8,7 +8,7 @@ public class Hole : MonoBehaviour
         // Only colliders on layer 8 count as passing through the hole.
         if (other.gameObject.layer == 8)
         {
-            SceneSingleton<GameManager>.Instance.PassHole();
+            GameManager.Instance.PassHole();
         }
     }
 }

@@ -41,7 +41,7 @@ public class LevelDisplay : UIEventListener
 		}
 		else
 		{
-			var info = GlobalSingleton<PrefsManager>.Instance.levelInfos[scene, level];
+			var info = PrefsManager.Instance.levelInfos[scene, level];
 			
 			if (info.hasUnlocked)
 			{

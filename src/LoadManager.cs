@@ -7,9 +7,9 @@ public class LoadManager : SceneSingleton<LoadManager>
 	private void Start()
 	{
 		// This call must run before isFirstLoading is read, since it may change that flag.
-		GlobalSingleton<GameMain>.Instance.TryChangeFirstLoading();
+		GameMain.Instance.TryChangeFirstLoading();
 
-		if (GlobalSingleton<GameMain>.Instance.isFirstLoading)
+		if (GameMain.Instance.isFirstLoading)
 		{
 			loading.SetLocalPosY(-10);
 			// The first load waits 0.6s so the moved loading view is shown first.
@@ -23,7 +23,7 @@ public class LoadManager : SceneSingleton<LoadManager>
 
 	private void LoadLevel()
 	{
-		Application.LoadLevel(GlobalSingleton<GameMain>.Instance.targetLevel);
+		Application.LoadLevel(GameMain.Instance.targetLevel);
 	}
 
 	public void CloseLoading()

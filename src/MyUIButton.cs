@@ -58,9 +58,9 @@ public class MyUIButton : MonoBehaviour
         {
             if (this.useSound)
             {
-                if (GlobalSingleton<AudioManager>.Instance)
+                if (AudioManager.Instance)
                 {
-                    GlobalSingleton<AudioManager>.Instance.PlaySound(isSound2 ? "button_click2" : "button_click");
+                    AudioManager.Instance.PlaySound(isSound2 ? "button_click2" : "button_click");
                 }
             }
             // Press and release each kill the previous tween before starting a new one, so quick

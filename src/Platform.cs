@@ -27,20 +27,20 @@ public class Platform : MonoBehaviour {
 	public void OnPurchaseSuccess (string skuId) {
 		int index = skuIDs.GetIndex (skuId);
 		if (index < 4) {
-			GlobalSingleton<PrefsManager>.Instance.AddGold (golds [index]);
+			PrefsManager.Instance.AddGold (golds [index]);
 			Flurry.LogEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_COIN, index + 1);
 		}
 		else if (index == 4) {
-			GlobalSingleton<PrefsManager>.Instance.SetADFree ();
+			PrefsManager.Instance.SetADFree ();
 			ForceHideAdsBannner ();
 			Flurry.LogOnceEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_OTHER, FlurryKey.AD_FREE);
 		}
 		else if (index == 5) {
-			GlobalSingleton<PrefsManager>.Instance.SetADFree ();
+			PrefsManager.Instance.SetADFree ();
 			ForceHideAdsBannner ();
-			GlobalSingleton<PrefsManager>.Instance.PurchasedSpecial ();
-			GlobalSingleton<PrefsManager>.Instance.AddGold (900);
-			GlobalSingleton<PrefsManager>.Instance.UnlockCharacter (6);
+			PrefsManager.Instance.PurchasedSpecial ();
+			PrefsManager.Instance.AddGold (900);
+			PrefsManager.Instance.UnlockCharacter (6);
 			Flurry.LogOnceEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_OTHER, FlurryKey.PACKAGE);
 		}
 		Tools.ExecuteAction (onPurchaseSuccess, index);

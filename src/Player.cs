@@ -176,10 +176,10 @@ public class Player : BaseMonoBehaviour
 
     private void Start()
     {
-        mPrefs = GlobalSingleton<PrefsManager>.Instance;
-        mGame = SceneSingleton<GameManager>.Instance;
-        mUI = SceneSingleton<UIManager>.Instance;
-        mAudio = GlobalSingleton<AudioManager>.Instance;
+        mPrefs = PrefsManager.Instance;
+        mGame = GameManager.Instance;
+        mUI = UIManager.Instance;
+        mAudio = AudioManager.Instance;
         if (mPrefs)
         {
             isGainer = mPrefs.isGainer;
@@ -192,7 +192,7 @@ public class Player : BaseMonoBehaviour
                 isGainer = mUI.isGainer;
             }
         }
-        if (SceneSingleton<TutorialManager>.Instance)
+        if (TutorialManager.Instance)
         {
             isGainer = false;
         }

@@ -210,7 +210,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		if (!levelInfos[nextStage, nextLevel].hasUnlocked) {
 			// Entering a new stage's first level marks that stage as new for the menu.
 			if (nextLevel == 0) {
-				GlobalSingleton<GameMain>.Instance.ChangeNewScene(nextStage);
+				GameMain.Instance.ChangeNewScene(nextStage);
 			}
 			levelInfos[nextStage, nextLevel].SetUnlock(true);
 			PlayerPrefs.SetString("LevelInfo_" + nextStage + "_" + nextLevel, levelInfos[nextStage, nextLevel].ToString());

@@ -42,13 +42,13 @@ public class Spawn : MonoBehaviour
 		}
 		// Uses the saved character choice when prefs exist, otherwise the one set on the game
 		// manager.
-		if (GlobalSingleton<PrefsManager>.Instance)
+		if (PrefsManager.Instance)
 		{
-			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + GlobalSingleton<PrefsManager>.Instance.curNinja.id.ToD2()).GetComponent<Player>();
+			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + PrefsManager.Instance.curNinja.id.ToD2()).GetComponent<Player>();
 		}
 		else
 		{
-			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + SceneSingleton<GameManager>.Instance.ninja.ToD2()).GetComponent<Player>();
+			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + GameManager.Instance.ninja.ToD2()).GetComponent<Player>();
 		}
 		player.transform.SetParentAndReset(transform);
 		playerFollow.SetPlayer(player.pelvis_rb.transform);

@@ -19,9 +19,9 @@ public class SpecialMission : MonoBehaviour
 
     private void Start()
     {
-        mGame = SceneSingleton<GameManager>.Instance;
-        mPrefs = GlobalSingleton<PrefsManager>.Instance;
-        mGameMain = GlobalSingleton<GameMain>.Instance;
+        mGame = GameManager.Instance;
+        mPrefs = PrefsManager.Instance;
+        mGameMain = GameMain.Instance;
         Init();
     }
 

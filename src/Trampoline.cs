@@ -17,7 +17,7 @@ public class Trampoline : MonoBehaviour
         // Only layer 8 objects trigger a bounce; any other collider is ignored.
         if (hitGO.layer == 8)
         {
-            SceneSingleton<GameManager>.Instance.curPlayer.BounceToTarget(transform, target, hitGO, time);
+            GameManager.Instance.curPlayer.BounceToTarget(transform, target, hitGO, time);
         }
     }
 }

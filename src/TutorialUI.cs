@@ -58,8 +58,8 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 
 	private void Start()
 	{
-		mGameMain = GlobalSingleton<GameMain>.Instance;
-		mTutorial = SceneSingleton<TutorialManager>.Instance;
+		mGameMain = GameMain.Instance;
+		mTutorial = TutorialManager.Instance;
 		
 		ctrl.onPress = OnTouch;
 		
@@ -91,9 +91,9 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 
 		btnBack.Active(mGameMain != null && !mGameMain.isFirstTutorial);
 
-		if (GlobalSingleton<PrefsManager>.Instance != null)
+		if (PrefsManager.Instance != null)
 		{
-			if (GlobalSingleton<PrefsManager>.Instance.isFirstOpen)
+			if (PrefsManager.Instance.isFirstOpen)
 			{
 				Flurry.LogOnceEvent("Tutorial", "firstEnter", "start");
 			}
@@ -267,9 +267,9 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 		{
 			mGameMain.GoToMainMenuForTutorial();
 		}
-		if (GlobalSingleton<PrefsManager>.Instance != null)
+		if (PrefsManager.Instance != null)
 		{
-			if (GlobalSingleton<PrefsManager>.Instance.isFirstOpen)
+			if (PrefsManager.Instance.isFirstOpen)
 			{
 				Flurry.LogOnceEvent("Tutorial", "firstEnter", "end");
 			}
@@ -304,9 +304,9 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 					// mHasLoged limits step logging to once per step; each step resets it.
 					if (!mHasLoged)
 					{
-						if (GlobalSingleton<PrefsManager>.Instance != null)
+						if (PrefsManager.Instance != null)
 						{
-							if (GlobalSingleton<PrefsManager>.Instance.isFirstOpen)
+							if (PrefsManager.Instance.isFirstOpen)
 							{
 								Flurry.LogOnceEvent("Tutorial", "firstEnter", "step_" + mStep);
 								mHasLoged = true;

@@ -56,10 +56,10 @@ public class UIBack : MonoBehaviour
     if (!mHasInit)
     {
       mHasInit = true;
-      mPrefs = GlobalSingleton<PrefsManager>.Instance;
-      mGame = SceneSingleton<GameManager>.Instance;
-      mUI = SceneSingleton<UIManager>.Instance;
-      mGameMain = GlobalSingleton<GameMain>.Instance;
+      mPrefs = PrefsManager.Instance;
+      mGame = GameManager.Instance;
+      mUI = UIManager.Instance;
+      mGameMain = GameMain.Instance;
     }
     if (mGameMain)
     {

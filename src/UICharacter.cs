@@ -118,7 +118,7 @@ public class UICharacter : MonoBehaviour
   {
     // The right column is pushed out by half the width beyond 1280, e.g. 1560 wide gives 140.
     mRightOffset = (Phone.ScaledWidth - 1280f) * 0.5f;
-    mI = GlobalSingleton<PrefsManager>.Instance.curCharacter;
+    mI = PrefsManager.Instance.curCharacter;
     InitDisplays();
     for (int i = 0; i < mDisplays.Length; i++)
     {
@@ -214,7 +214,7 @@ public class UICharacter : MonoBehaviour
 
   private void ChangeCharacter(int i)
   {
-    GlobalSingleton<PrefsManager>.Instance.ChangeCharacter(i);
+    PrefsManager.Instance.ChangeCharacter(i);
     // Both the old and new cards are refreshed before mI changes, so each one redraws its selected
     // state.
     mDisplays[mI].InitGoldGet();
@@ -223,9 +223,9 @@ public class UICharacter : MonoBehaviour
     UnityEngine.Object.Destroy(mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material);
     UnityEngine.Object.Destroy(mCharacter.gameObject);
     CreateCharacter();
-    if (GlobalSingleton<AudioManager>.Instance)
+    if (AudioManager.Instance)
     {
-      GlobalSingleton<AudioManager>.Instance.PlaySound("change");
+      AudioManager.Instance.PlaySound("change");
     }
   }
 
@@ -291,7 +291,7 @@ public class UICharacter : MonoBehaviour
     topRight.DOLocalMoveX(300f, duration).OnComplete(delegate
     {
       isTweening = false;
-      SceneSingleton<UIMain>.Instance.GoToMainMenu();
+      UIMain.Instance.GoToMainMenu();
       gameObject.Active(false);
     });
   }

@@ -60,11 +60,11 @@ public class UIFinal : MonoBehaviour
         if (!mHasInit) {
             mHasInit = true;
 
-            mAudio = GlobalSingleton<AudioManager>.Instance;
-            mPrefs = GlobalSingleton<PrefsManager>.Instance;
-            mUI = SceneSingleton<UIManager>.Instance;
-            mGame = SceneSingleton<GameManager>.Instance;
-            mGameMain = GlobalSingleton<GameMain>.Instance;
+            mAudio = AudioManager.Instance;
+            mPrefs = PrefsManager.Instance;
+            mUI = UIManager.Instance;
+            mGame = GameManager.Instance;
+            mGameMain = GameMain.Instance;
         }
 
 		bottom.SetLocalPosY(mGame.is3Missions ? 0 : 68);

@@ -35,10 +35,10 @@ public class UIGame : MonoBehaviour
     void Start()
     {
         Platform.ForceHideAdsBannner();
-        mPrefs = GlobalSingleton< PrefsManager >.Instance;
-        mUI = SceneSingleton< UIManager >.Instance;
-        mGame = SceneSingleton< GameManager >.Instance;
-        mGameMain = GlobalSingleton< GameMain >.Instance;
+        mPrefs = PrefsManager.Instance;
+        mUI = UIManager.Instance;
+        mGame = GameManager.Instance;
+        mGameMain = GameMain.Instance;
         // Removed again in OnDestroy. Without that, a destroyed HUD would stay registered for
         // "GoldChange".
         MsgCenter.AddListener("GoldChange", ChangeGold);

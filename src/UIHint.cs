@@ -17,9 +17,9 @@ public class UIHint : MonoBehaviour
 	void OnEnable()
 	{
 	    int stageNum = 0;
-	    if (GlobalSingleton<PrefsManager>.Instance)
+	    if (PrefsManager.Instance)
 	    {
-	        stageNum = GlobalSingleton<PrefsManager>.Instance.curStage;
+	        stageNum = PrefsManager.Instance.curStage;
 	    }
 	    // The stage is shown 1-based, and stage 0 is used when no PrefsManager exists.
 	    firstHint.SetText("Welcome to " + (stageNum + 1) + "-Final!");

@@ -99,7 +99,7 @@ public class UILevel : MonoBehaviour
     /// </summary>
     public void Init(int id)
     {
-        LevelInfo[,] infos = GlobalSingleton<PrefsManager>.Instance.levelInfos;
+        LevelInfo[,] infos = PrefsManager.Instance.levelInfos;
         for (int i = 0; i < 7; i++)
         {
             if (infos[id, i].hasUnlocked)

@@ -24,7 +24,7 @@ public class UIMain : SceneSingleton<UIMain>
     void Start()
     {
         MsgCenter.AddListener("GoldChange", ChangeGold);
-        mGold = GlobalSingleton<PrefsManager>.Instance.gold;
+        mGold = PrefsManager.Instance.gold;
         gold.SetText(mGold);
         uiCharacter.Init();
 	}
@@ -155,9 +155,9 @@ public class UIMain : SceneSingleton<UIMain>
     public void UpdateGold()
     {
         int goal = 0;
-        if (GlobalSingleton<PrefsManager>.Instance)
+        if (PrefsManager.Instance)
         {
-            goal = GlobalSingleton<PrefsManager>.Instance.gold;
+            goal = PrefsManager.Instance.gold;
         }
         if (mGold == goal)
         {

@@ -63,10 +63,10 @@ public class UIMainMenu : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        mPrefs = GlobalSingleton<PrefsManager>.Instance;
-        mGameMain = GlobalSingleton<GameMain>.Instance;
-        mUIMain = SceneSingleton<UIMain>.Instance;
-        mAudio = GlobalSingleton<AudioManager>.Instance;
+        mPrefs = PrefsManager.Instance;
+        mGameMain = GameMain.Instance;
+        mUIMain = UIMain.Instance;
+        mAudio = AudioManager.Instance;
 
         var level = mPrefs.maxUnlockLevel;
         mMaxScene = level.scene;
@@ -134,9 +134,9 @@ public class UIMainMenu : MonoBehaviour
 
     private void OnEnable()
     {
-        if (GlobalSingleton<PrefsManager>.Instance)
+        if (PrefsManager.Instance)
         {
-            redPoint.Active(GlobalSingleton<PrefsManager>.Instance.hasNewNinja);
+            redPoint.Active(PrefsManager.Instance.hasNewNinja);
         }
     }
 

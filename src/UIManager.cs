@@ -44,7 +44,7 @@ public class UIManager : SceneSingleton<UIManager> {
 
 	// Get instance
 	private void Start(){
-        mPrefs = GlobalSingleton<PrefsManager>.Instance;
+        mPrefs = PrefsManager.Instance;
 		isGainer = false;
         TryShowUIHint();
     }

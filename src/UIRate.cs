@@ -18,9 +18,9 @@ public class UIRate : MonoBehaviour
     /// </summary>
     public void Rate()
     {
-        if (GlobalSingleton<PrefsManager>.Instance)
+        if (PrefsManager.Instance)
         {
-            GlobalSingleton<PrefsManager>.Instance.Rated();
+            PrefsManager.Instance.Rated();
         }
         Platform.Rating();
         Back();

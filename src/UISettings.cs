@@ -14,10 +14,10 @@ public class UISettings : MonoBehaviour
     private void OnEnable()
     {
         panel.DOScaleBig(0.4f);
-        sound.ChangeSprite(GlobalSingleton<AudioManager>.Instance.isMusicOn ? "BT_sound" : "BT_sound01");
+        sound.ChangeSprite(AudioManager.Instance.isMusicOn ? "BT_sound" : "BT_sound01");
         // Without the remove-ads button, the two other buttons move to x = -128 and 128 to fill
         // the row.
-        if (GlobalSingleton<PrefsManager>.Instance && GlobalSingleton<PrefsManager>.Instance.isADFree)
+        if (PrefsManager.Instance && PrefsManager.Instance.isADFree)
         {
             btnRemoveAds.Active(false);
             btnSound.SetLocalPosX(-128f);
@@ -45,15 +45,15 @@ public class UISettings : MonoBehaviour
 	public void OnBtnSoundClick()
 	{
 		// One toggle sets both music and sound effects to the same state.
-		var isOn = !GlobalSingleton<AudioManager>.Instance.isMusicOn;
-		GlobalSingleton<AudioManager>.Instance.isMusicOn = isOn;
-		GlobalSingleton<AudioManager>.Instance.isSoundOn = isOn;
-		sound.ChangeSprite(GlobalSingleton<AudioManager>.Instance.isMusicOn ? "BT_sound" : "BT_sound01");
+		var isOn = !AudioManager.Instance.isMusicOn;
+		AudioManager.Instance.isMusicOn = isOn;
+		AudioManager.Instance.isSoundOn = isOn;
+		sound.ChangeSprite(AudioManager.Instance.isMusicOn ? "BT_sound" : "BT_sound01");
 	}
 
     public void OnBtnRemoveAdsClick()
     {
-        if (GlobalSingleton<PrefsManager>.Instance && !GlobalSingleton<PrefsManager>.Instance.isADFree)
+        if (PrefsManager.Instance && !PrefsManager.Instance.isADFree)
         {
             Platform.Billing(Platform.skuIDs[4]);
         }

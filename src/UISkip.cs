@@ -20,13 +20,13 @@ public class UISkip : MonoBehaviour
         if (!mHasInit)
         {
             mHasInit = true;
-            mPrefs = GlobalSingleton<PrefsManager>.Instance;
-            mUI = SceneSingleton<UIManager>.Instance;
-            mGame = SceneSingleton<GameManager>.Instance;
+            mPrefs = PrefsManager.Instance;
+            mUI = UIManager.Instance;
+            mGame = GameManager.Instance;
         }
-        if (GlobalSingleton<GameMain>.Instance)
+        if (GameMain.Instance)
         {
-            GlobalSingleton<GameMain>.Instance.TryShowBanner();
+            GameMain.Instance.TryShowBanner();
         }
         panel.DOScaleBig(0.4f);
     }
@@ -57,10 +57,10 @@ public class UISkip : MonoBehaviour
         {
             // Skip runs after the video ad closes.
             Platform.videoAdsClosed = Skip;
-            if (GlobalSingleton<GameMain>.Instance)
+            if (GameMain.Instance)
             {
                 Flurry.LogEvent("Ad", "ad_video", "skipShow");
-                GlobalSingleton<GameMain>.Instance.ShowVideoAD();
+                GameMain.Instance.ShowVideoAD();
             }
         }
         else

@@ -55,11 +55,11 @@ public class UISpin : MonoBehaviour
         if (!mHasInit)
         {
             mHasInit = true;
-            mPrefs = GlobalSingleton<PrefsManager>.Instance;
-            mAudio = GlobalSingleton<AudioManager>.Instance;
-            mGameMain = GlobalSingleton<GameMain>.Instance;
-            mUIMain = SceneSingleton<UIMain>.Instance;
-            mUI = SceneSingleton<UIManager>.Instance;
+            mPrefs = PrefsManager.Instance;
+            mAudio = AudioManager.Instance;
+            mGameMain = GameMain.Instance;
+            mUIMain = UIMain.Instance;
+            mUI = UIManager.Instance;
         }
         if (mPrefs)
         {
