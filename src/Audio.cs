@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Audio {
-	public static readonly string[] BGMs = new string[]{ "BGM1-Ninja", "BGM2-Shrine", "BGM3-Skatepark", "BGM4-Camp", "BGM5-Cruise", "BGM6-Onsen", "BGM7-Snow", "BGM8-Castle", "BGM1-Ninja", "BGM2-Shrine", "BGM3-Skatepark", "BGM4-Camp", "BGM5-Cruise", "BGM6-Onsen", "BGM7-Snow", "BGM8-Castle" };
+	public static readonly string[] BGMs = new string[]{ BGM_1, BGM_2, BGM_3, BGM_4, BGM_5, BGM_6, BGM_7, BGM_8, BGM_1, BGM_2, BGM_3, BGM_4, BGM_5, BGM_6, BGM_7, BGM_8 };
 	public const string BGM_1 = "BGM1-Ninja";
 	public const string BGM_2 = "BGM2-Shrine";
 	public const string BGM_3 = "BGM3-Skatepark";

@@ -35,8 +35,8 @@ public class AudioManager : GlobalSingleton<AudioManager>
     {
         // The saved settings default to on. They are read before the audio-enabled check, so the
         // getters reflect them either way.
-        mIsMusicOn = Tools.GetBool("Music", true);
-        mIsSoundOn = Tools.GetBool("Sound", true);
+        mIsMusicOn = Tools.GetBool(PrefsKey.MUSIC, true);
+        mIsSoundOn = Tools.GetBool(PrefsKey.SOUND, true);
         
         if (!mIsAudioEnabled) 
         {
@@ -66,7 +66,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
         set
         {
             mIsMusicOn = value;
-            Tools.SetBool("Music", mIsMusicOn);
+            Tools.SetBool(PrefsKey.MUSIC, mIsMusicOn);
 
             // Turning music on does not start it; a later PlayMusic call is needed.
             if (mIsAudioEnabled && mMusic != null && !value)
@@ -91,7 +91,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
 		if (aName != null)
 		{
             mMusic.Stop();
-            mMusic.clip = Resources.Load<AudioClip>("Audio/Music/" + aName);
+            mMusic.clip = Resources.Load<AudioClip>(ResPath.MUSIC + aName);
             mMusic.loop = true;
             mMusic.playOnAwake = false;
             mMusic.priority = 64;
@@ -166,7 +166,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
 		set
         {
             mIsSoundOn = value;
-            Tools.SetBool("Sound", mIsSoundOn);
+            Tools.SetBool(PrefsKey.SOUND, mIsSoundOn);
 
             if (!value && mIsAudioEnabled)
             {
@@ -209,7 +209,7 @@ public class AudioManager : GlobalSingleton<AudioManager>
         else
         {
             m = mGO.AddComponent<AudioSource>();
-            m.clip = Resources.Load<AudioClip>("Audio/Sound/" + sName);
+            m.clip = Resources.Load<AudioClip>(ResPath.SOUND + sName);
             m.playOnAwake = false;
 
             m.Play();

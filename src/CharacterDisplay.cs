@@ -58,7 +58,7 @@ public class CharacterDisplay : MonoBehaviour
 		cam.useOcclusionCulling = false;
 		cam.ResetAspect();
 		// Prefab ids come from the zero-based list entry, formatted to two digits.
-		mNinja = ResCenter.InstantiateRes("Game/Display/Ninja_" + Data.NinjaList[i - 1].id.ToD2());
+		mNinja = ResCenter.InstantiateRes(ResPath.DISPLAY + Name.NINJA + Data.NinjaList[i - 1].id.ToD2());
 		mNinja.transform.SetEulerAngles(180 * Vector3.up).SetPosY(i * 128);
 		mCam.transform.SetPos(new Vector3(0, i * 128 + 1.2f, -6));
 		// Small phones show a still pose to save cost.
@@ -164,11 +164,11 @@ public class CharacterDisplay : MonoBehaviour
 		if (mPrefs.AddGold(-mGold))
 		{
 			// The event logs a one-based character number.
-			Flurry.LogOnceEvent("Purchase", "purchase_ninja", mI+1);
+			Flurry.LogOnceEvent(FlurryKey.PURCHASE, FlurryKey.PURCHASE_NINJA, mI+1);
 			mPrefs.UnlockCharacter(mI);
 			gold.Active(false);
 			Tools.ExecuteAction(changeCharacter, mI);
-			mAudio.PlaySound("unlock");
+			mAudio.PlaySound(Audio.UNLOCK);
 		}
 		else
 		{

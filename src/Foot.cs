@@ -12,7 +12,7 @@ public class Foot : MonoBehaviour {
 	void OnCollisionEnter(Collision collision) {
 		GameObject col = collision.gameObject;
 		// Only objects tagged LandObj count as a landing; other hits on the foot are ignored.
-		if (col.IsTagOf("LandObj")) {
+		if (col.IsTagOf(Tag.LAND_OBJ)) {
 			mPlayer.Land(col.name, collision);
 		}
 	}

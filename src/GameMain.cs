@@ -72,12 +72,12 @@ public class GameMain : GlobalSingleton<GameMain> {
 		mPrefs.CoverFix();
 		// 如果进过最后关，说明是老玩家
 		if (mPrefs.hasEnterFinal) {
-			Flurry.LogEvent("Retention", "user", "return");
-			Flurry.LogOnceEvent("Retention", "user", "firstReturn");
+			Flurry.LogEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.RETURN);
+			Flurry.LogOnceEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.FIRST_RETURN);
 		}
 		
 		if (mPrefs.isFirstOpen) {
-			Flurry.LogOnceEvent("Ninja", "firstUse", 1);
+			Flurry.LogOnceEvent(FlurryKey.NINJA, FlurryKey.FIRST_USE, 1);
 			isFirstTutorial = true;
 			// The first launch goes to the tutorial, so it does not count as the first ad-bearing
 			// loading.
@@ -136,10 +136,10 @@ public class GameMain : GlobalSingleton<GameMain> {
 		// 存关卡
 		mPrefs.SetCurLevel(scene, level);
 		if (mPrefs.hasEnterFinal) {
-			Flurry.LogEvent("Retention", "user", "play");
-			Flurry.LogOnceEvent("Retention", "user", "firstPlay");
+			Flurry.LogEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.PLAY);
+			Flurry.LogOnceEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.FIRST_PLAY);
 			if (mIsFirstEnter) {
-				Flurry.LogEvent("Retention", "user", "returnPlay");
+				Flurry.LogEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.RETURN_PLAY);
 				mIsFirstEnter = false;
 			}
 		}
@@ -179,9 +179,9 @@ public class GameMain : GlobalSingleton<GameMain> {
 			// An interstitial needs more than 60 seconds since the last ad or at least 4 stops;
 			// the timer and counter reset only when one is shown.
 			if (Time.unscaledTime - mLastADTime > 60f || mStopCount >= 4) {
-				Flurry.LogEvent("Ad", "ad_page", "ad");
+				Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_PAGE, FlurryKey.AD_AD);
 				if (Platform.HasInterstitialAdsReady()) {
-					Flurry.LogEvent("Ad", "ad_page", "adReady");
+					Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_PAGE, FlurryKey.AD_READY);
 					Platform.ShowAdsInterstitial();
 					mLastADTime = Time.unscaledTime;
 					mStopCount = 0;

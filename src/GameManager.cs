@@ -265,11 +265,11 @@ public class GameManager : SceneSingleton<GameManager>
             {
                 if (mCurPlayer.isLand)
                 {
-                    Flurry.LogLayerEvent("Level_new", "level_survive", mPrefs.curLevelID, mPrefs.curLevelID);
+                    Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_SURVIVE, mPrefs.curLevelID, mPrefs.curLevelID);
                 }
                 else
                 {
-                    Flurry.LogLayerEvent("Level_new", "level_fail", mPrefs.curLevelID, mPrefs.curLevelID);
+                    Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_FAIL, mPrefs.curLevelID, mPrefs.curLevelID);
                 }
             }
 

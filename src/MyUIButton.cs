@@ -60,7 +60,7 @@ public class MyUIButton : MonoBehaviour
             {
                 if (AudioManager.Instance)
                 {
-                    AudioManager.Instance.PlaySound(isSound2 ? "button_click2" : "button_click");
+                    AudioManager.Instance.PlaySound(isSound2 ? Audio.BUTTON2 : Audio.BUTTON1);
                 }
             }
             // Press and release each kill the previous tween before starting a new one, so quick

@@ -483,8 +483,8 @@ public class Player : BaseMonoBehaviour
     {
         if (mIsNormal)
         {
-            mAudio.PlaySound("down");
-            mAudio.StopSound("roll");
+            mAudio.PlaySound(Audio.DOWN);
+            mAudio.StopSound(Audio.ROLL);
         }
         if (mUI)
         {
@@ -541,20 +541,20 @@ public class Player : BaseMonoBehaviour
         {
             if (mPrefs.curNinja.gender == 0)
             {
-                mAudio.PlaySound("scream_male", 1f, 0.1f, false);
+                mAudio.PlaySound(Audio.SCREAM_MALE, 1f, 0.1f, false);
             }
             else
             {
-                mAudio.PlaySound("scream_female-01", 1f, 0.1f, false);
+                mAudio.PlaySound(Audio.SCREAM_FEMALE, 1f, 0.1f, false);
             }
-            mAudio.StopSound("roll");
+            mAudio.StopSound(Audio.ROLL);
         }
         mIsCrashed = true;
         mCrashTime = Time.time;
         mState = PlayerState.Landed;
         if (mIsHit)
         {
-            mEffect = ResCenter.InstantiateRes("Game/Effect/Hit_" + UnityEngine.Random.Range(0, 4));
+            mEffect = ResCenter.InstantiateRes(ResPath.EFFECT + Name.Effect.HIT + UnityEngine.Random.Range(0, 4));
             mEffect.transform.SetPos(mHitPoint);
             mIsHit = false;
         }
@@ -633,7 +633,7 @@ public class Player : BaseMonoBehaviour
     {
         if (mIsNormal)
         {
-            mAudio.PlaySound("jump");
+            mAudio.PlaySound(Audio.JUMP);
         }
         hasJumped = true;
         mStartJumpTime = Time.time;
@@ -782,7 +782,7 @@ public class Player : BaseMonoBehaviour
                 // Picks the effect tier from the multiplier: above 1.9 gives 3, above 1.4 gives 2,
                 // above 1.1 gives 1, otherwise 0.
                 int tier = mMul > 1.9f ? 3 : mMul > 1.4f ? 2 : mMul > 1.1f ? 1 : 0;
-                mEffectLand = ResCenter.InstantiateRes("Game/Effect/Land_" + tier);
+                mEffectLand = ResCenter.InstantiateRes(ResPath.EFFECT + Name.Effect.LAND + tier);
                 mEffectLand.transform.SetPos(landPoint);
                 if (!string.IsNullOrEmpty(mLandObjName))
                 {
@@ -945,7 +945,7 @@ public class Player : BaseMonoBehaviour
             }
             if (mIsNormal)
             {
-                mAudio.PlaySound("roll");
+                mAudio.PlaySound(Audio.ROLL);
             }
         }
         if (bodyDir.y > 0.9f && !mIsUp)
@@ -979,7 +979,7 @@ public class Player : BaseMonoBehaviour
         }
         if (mAudio)
         {
-            mAudio.PlaySound("Bounce");
+            mAudio.PlaySound(Audio.BOUNCE);
         }
         if (mRigidbodies == null)
         {

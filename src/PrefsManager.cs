@@ -29,8 +29,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	//是否给评分过
 	public bool hasRated { get; private set; }
 	/// <summary>
-	/// These bounds size the save grid; curLevelID hardcodes 7 per stage, so changing MAX_LEVEL
-	/// needs that changed too.
+	/// These bounds size the save grid; curLevelID counts MAX_LEVEL levels per stage.
 	/// </summary>
 	public const int MAX_STAGE = 12;
 	public const int MAX_LEVEL = 7;
@@ -55,38 +54,38 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		for (int i = 0; i < MAX_STAGE; i++) {
 			for (int j = 0; j < MAX_LEVEL; j++) {
 				// Missing keys give an empty string, which yields a locked default entry.
-				levelInfos[i,j] = LevelInfo.ConstructFormString(PlayerPrefs.GetString("LevelInfo_" + i + "_" + j));
+				levelInfos[i,j] = LevelInfo.ConstructFormString(PlayerPrefs.GetString(PrefsKey.LEVEL_INFO + i + "_" + j));
 			}
 		}
 		// The first level is always unlocked in memory, even with no saved entry, so a fresh
 		// install is playable.
 		levelInfos[0,0].SetUnlock(true);
 
-		curStage = PlayerPrefs.GetInt("CurStage");
-		curLevel = PlayerPrefs.GetInt("CurLevel");
+		curStage = PlayerPrefs.GetInt(PrefsKey.CUR_STAGE);
+		curLevel = PlayerPrefs.GetInt(PrefsKey.CUR_LEVEL);
 
 
 		InitCharacter();
 
-		gold = PlayerPrefs.GetInt("Gold");
-		isGainer = Tools.GetBool("isGainer");
-		isFirstOpen = Tools.GetBool("FirstOpen", true);
+		gold = PlayerPrefs.GetInt(PrefsKey.GOLD);
+		isGainer = Tools.GetBool(PrefsKey.IS_GAINER);
+		isFirstOpen = Tools.GetBool(PrefsKey.FIRST_OPEN, true);
 		// Cleared right after reading, so isFirstOpen is true only for the run that first finds no
 		// key.
-		Tools.SetBool("FirstOpen", false);
+		Tools.SetBool(PrefsKey.FIRST_OPEN, false);
 
-		isADFree = Tools.GetBool("AdFree");
-		skipCount = PlayerPrefs.GetInt("SkipCount");
-		skipFree = Tools.GetBool("SkipFree", true);
-		hasRated = Tools.GetBool("HasRated");
-		hasPurchasedSpecial = Tools.GetBool("HasPurchasedSpecial");
+		isADFree = Tools.GetBool(PrefsKey.AD_FREE);
+		skipCount = PlayerPrefs.GetInt(PrefsKey.SKIP_COUNT);
+		skipFree = Tools.GetBool(PrefsKey.SKIP_FREE, true);
+		hasRated = Tools.GetBool(PrefsKey.HAS_RATED);
+		hasPurchasedSpecial = Tools.GetBool(PrefsKey.HAS_PURCHASED_SPECIAL);
 
-		hasNinja1Clicked = Tools.GetBool("HasNinja1Clicked", true);
-		hasNinja2Clicked = Tools.GetBool("HasNinja2Clicked", true);
+		hasNinja1Clicked = Tools.GetBool(PrefsKey.HAS_NINJA_1_CLICKED, true);
+		hasNinja2Clicked = Tools.GetBool(PrefsKey.HAS_NINJA_2_CLICKED, true);
 
-		hasEnterFinal = Tools.GetBool("HasEnterFinal");
+		hasEnterFinal = Tools.GetBool(PrefsKey.HAS_ENTER_FINAL);
 
-		isNewB = Tools.GetBool("IsNewB");
+		isNewB = Tools.GetBool(PrefsKey.IS_New_B);
 	}
 
 	// 属性 当前关卡的数据
@@ -97,7 +96,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	public int curLevelID { 
 		get {
 			// One-based running number, e.g. stage 2 level 3 gives 2*7+3+1 = 18.
-			return curStage * 7 + curLevel + 1;
+			return curStage * MAX_LEVEL + curLevel + 1;
 		}
 	}
 	// 当前角色
@@ -148,7 +147,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 
 	// 更新当前关卡数据，在关卡结束后更新
 	public void UpdateCurLevelInfo() {
-		PlayerPrefs.SetString("LevelInfo_" + curStage + "_" + curLevel, levelInfos[curStage, curLevel].ToString());
+		PlayerPrefs.SetString(PrefsKey.LEVEL_INFO + curStage + "_" + curLevel, levelInfos[curStage, curLevel].ToString());
 	}
 
 	// 判断是否解锁下一关
@@ -158,7 +157,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		if (curLevel < MAX_LEVEL - 1) {
 			nextLevel = curLevel + 1;
 		} else if (curStage < MAX_STAGE) {
-			Flurry.LogOnceEvent("Progress", "progress_easy", curStage + 1);
+			Flurry.LogOnceEvent(FlurryKey.PROGRESS, FlurryKey.PROGRESS_EASY, curStage + 1);
 			// 通关发送消息
 			Level levelData;
 			LevelInfo level;
@@ -187,16 +186,16 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 				}
 			}
 			if (perfect) {
-				Flurry.LogOnceEvent("Progress", "progress_standard", curStage + 1);
+				Flurry.LogOnceEvent(FlurryKey.PROGRESS, FlurryKey.PROGRESS_STANDARD, curStage + 1);
 			}
 			if (standard) {
-				Flurry.LogOnceEvent("Progress", "progress_perfect", curStage + 1);
+				Flurry.LogOnceEvent(FlurryKey.PROGRESS, FlurryKey.PROGRESS_PERFECT, curStage + 1);
 			}
 			if (special) {
-				Flurry.LogOnceEvent("Progress", "progress_mission", curStage + 1);
+				Flurry.LogOnceEvent(FlurryKey.PROGRESS, FlurryKey.PROGRESS_MISSION, curStage + 1);
 			}
 			if (standard && special) {
-				Flurry.LogOnceEvent("Progress", "progress_all", curStage + 1);
+				Flurry.LogOnceEvent(FlurryKey.PROGRESS, FlurryKey.PROGRESS_ALL, curStage + 1);
 			}
 
 			// 由于最后一个场景，不在最后选择列表内，所以可以不考虑
@@ -213,7 +212,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 				GameMain.Instance.ChangeNewScene(nextStage);
 			}
 			levelInfos[nextStage, nextLevel].SetUnlock(true);
-			PlayerPrefs.SetString("LevelInfo_" + nextStage + "_" + nextLevel, levelInfos[nextStage, nextLevel].ToString());
+			PlayerPrefs.SetString(PrefsKey.LEVEL_INFO + nextStage + "_" + nextLevel, levelInfos[nextStage, nextLevel].ToString());
 		}
 	}
 
@@ -221,19 +220,19 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	public void SetCurLevel(int stage, int level) {
 		curStage = stage;
 		curLevel = level;
-		PlayerPrefs.SetInt("CurStage", curStage);
-		PlayerPrefs.SetInt("CurLevel", curLevel);
+		PlayerPrefs.SetInt(PrefsKey.CUR_STAGE, curStage);
+		PlayerPrefs.SetInt(PrefsKey.CUR_LEVEL, curLevel);
 
 		TestEnterFinal();
 	}
 
 	public void SetCurLevel(int level) {
 		curLevel = level;
-		PlayerPrefs.SetInt("CurLevel", curLevel);
+		PlayerPrefs.SetInt(PrefsKey.CUR_LEVEL, curLevel);
 		
 		int levelId = curLevelID;
-		Flurry.LogLayerEvent("Level_new", "level_start", levelId, levelId);
-		Flurry.LogOnceLayerEvent("Level_new", "level_firstPlay", levelId, levelId);
+		Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_START, levelId, levelId);
+		Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_FIRST_PLAY, levelId, levelId);
 
 		TestEnterFinal();
 	}
@@ -243,8 +242,8 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		// 11 and 6 are the last stage and level indices.
 		if (curStage >= 11 && curLevel >= 6 && !hasEnterFinal) {
 			hasEnterFinal = true;
-			Flurry.LogOnceEvent("Retention", "user", "enterFinal");
-			Tools.SetBool("HasEnterFinal", hasEnterFinal);
+			Flurry.LogOnceEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.ENTER_FINAL);
+			Tools.SetBool(PrefsKey.HAS_ENTER_FINAL, hasEnterFinal);
 		}
 	}
 
@@ -255,26 +254,26 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 
 	// 初始化角色库，检测一次是否全部解锁
 	private void InitCharacter() {
-		characterUnlock = Tools.GetBoolArr("CharacterUnlock", MAX_CHARACTER);
+		characterUnlock = Tools.GetBoolArr(PrefsKey.CHARACTER_UNLOCK, MAX_CHARACTER);
 		// Character 0 is forced unlocked and saved so there is always a usable character.
 		if (!characterUnlock[0]) {
 			characterUnlock[0] = true;
-			Tools.SetBoolArr("CharacterUnlock", characterUnlock);
+			Tools.SetBoolArr(PrefsKey.CHARACTER_UNLOCK, characterUnlock);
 		}
-		curCharacter = PlayerPrefs.GetInt("CurCharacter");
+		curCharacter = PlayerPrefs.GetInt(PrefsKey.CUR_CHARACTER);
 	}
 
 	// 改变角色
 	public void ChangeCharacter(int id) {
 		curCharacter = id;
-		PlayerPrefs.SetInt("CurCharacter", curCharacter);
-		Flurry.LogOnceEvent("Ninja", "firstUse", id + 1);
+		PlayerPrefs.SetInt(PrefsKey.CUR_CHARACTER, curCharacter);
+		Flurry.LogOnceEvent(FlurryKey.NINJA, FlurryKey.FIRST_USE, id + 1);
 		TryClearNewNinja(id);
 	}
 	// 解锁角色
 	public void UnlockCharacter(int id) {
 		characterUnlock[id] = true;
-		Tools.SetBoolArr("CharacterUnlock", characterUnlock);
+		Tools.SetBoolArr(PrefsKey.CHARACTER_UNLOCK, characterUnlock);
 	}
 
 	// 增加金钱，传入负数来表示花费
@@ -284,27 +283,27 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 			return false;
 		}
 		gold += add;
-		MsgCenter.SendMsg("GoldChange", gold);
-		PlayerPrefs.SetInt("Gold", gold);
+		MsgCenter.SendMsg(MsgKey.GOLD_CHANGE, gold);
+		PlayerPrefs.SetInt(PrefsKey.GOLD, gold);
 		return true;
 	}
 
 	// 切换自动吞噬状态
 	public void ChangeGainer() {
 		isGainer = !isGainer;
-		Tools.SetBool("isGainer", isGainer);
+		Tools.SetBool(PrefsKey.IS_GAINER, isGainer);
 	}
 
 	// 购买去广告服务
 	public void SetADFree() {
 		isADFree = true;
-		Tools.SetBool("AdFree", true);
+		Tools.SetBool(PrefsKey.AD_FREE, true);
 	}
 	
 	// 改变跳过状态
 	public void UseSkipFree() {
 		skipFree = false;
-		Tools.SetBool("SkipFree", false);
+		Tools.SetBool(PrefsKey.SKIP_FREE, false);
 	}
 	
 	// 增加跳过关卡
@@ -315,20 +314,20 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 			return false;
 		}
 		skipCount = skip;
-		PlayerPrefs.SetInt("SkipCount", skipCount);
+		PlayerPrefs.SetInt(PrefsKey.SKIP_COUNT, skipCount);
 		return true;
 	}
 
 	// 点击给评分
 	public void Rated() {
 		hasRated = true;
-		Tools.SetBool("HasRated", hasRated);
+		Tools.SetBool(PrefsKey.HAS_RATED, hasRated);
 	}
 
 	// 购买特殊包
 	public void PurchasedSpecial() {
 		hasPurchasedSpecial = true;
-		Tools.SetBool("HasPurchasedSpecial", hasPurchasedSpecial);
+		Tools.SetBool(PrefsKey.HAS_PURCHASED_SPECIAL, hasPurchasedSpecial);
 	}
 
 	// 如果是新忍者应该解锁，并且清除new
@@ -338,12 +337,12 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 				UnlockCharacter(1);
 				// False means a "new" marker is shown until the player selects that character.
 				hasNinja1Clicked = false;
-				Tools.SetBool("HasNinja1Clicked", hasNinja1Clicked);
+				Tools.SetBool(PrefsKey.HAS_NINJA_1_CLICKED, hasNinja1Clicked);
 				return true;
 			} else if (curLevel == 6 && !characterUnlock[2]) {
 				UnlockCharacter(2);
 				hasNinja2Clicked = false;
-				Tools.SetBool("HasNinja2Clicked", hasNinja2Clicked);
+				Tools.SetBool(PrefsKey.HAS_NINJA_2_CLICKED, hasNinja2Clicked);
 				return true;
 			}
 		}
@@ -353,10 +352,10 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	public void TryClearNewNinja(int id) {
 		if (id == 1 && !hasNinja1Clicked) {
 			hasNinja1Clicked = true;
-			Tools.SetBool("HasNinja1Clicked", hasNinja1Clicked);
+			Tools.SetBool(PrefsKey.HAS_NINJA_1_CLICKED, hasNinja1Clicked);
 		} else if (id == 2 && !hasNinja2Clicked) {
 			hasNinja2Clicked = true;
-			Tools.SetBool("HasNinja2Clicked", hasNinja2Clicked);
+			Tools.SetBool(PrefsKey.HAS_NINJA_2_CLICKED, hasNinja2Clicked);
 		}
 	}
 
@@ -370,13 +369,13 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		if (maxlvl.scene >= MAX_STAGE - 1 && maxlvl.level >= MAX_LEVEL - 1) {
 			if (!hasEnterFinal) {
 				hasEnterFinal = true;
-				Flurry.LogOnceEvent("Retention", "user", "enterFinal");
-				Tools.SetBool("HasEnterFinal", hasEnterFinal);
+				Flurry.LogOnceEvent(FlurryKey.RETENTION, FlurryKey.USER, FlurryKey.ENTER_FINAL);
+				Tools.SetBool(PrefsKey.HAS_ENTER_FINAL, hasEnterFinal);
 			}
 		} else {
 			if (hasEnterFinal) {
 				hasEnterFinal = false;
-				Tools.SetBool("HasEnterFinal", hasEnterFinal);
+				Tools.SetBool(PrefsKey.HAS_ENTER_FINAL, hasEnterFinal);
 			}
 		}
 
@@ -384,7 +383,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 			// A fresh B-test install already has the new data, so it is only marked.
 			if (isFirstOpen) {
 				isNewB = true;
-				Tools.SetBool("IsNewB", isNewB);
+				Tools.SetBool(PrefsKey.IS_New_B, isNewB);
 			} else if (!isNewB) {
 				// 如果是新B，但是present不是新B，则修复
 				LevelInfo lastLevel = levelInfos[8,6];
@@ -421,7 +420,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 				// Set whether or not any level was rescaled, so this runs at most once per
 				// install.
 				isNewB = true;
-				Tools.SetBool("IsNewB", isNewB);
+				Tools.SetBool(PrefsKey.IS_New_B, isNewB);
 			}
 		}
 

@@ -44,11 +44,11 @@ public class Spawn : MonoBehaviour
 		// manager.
 		if (PrefsManager.Instance)
 		{
-			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + PrefsManager.Instance.curNinja.id.ToD2()).GetComponent<Player>();
+			player = ResCenter.InstantiateRes(ResPath.CHARACTER + Name.NINJA + PrefsManager.Instance.curNinja.id.ToD2()).GetComponent<Player>();
 		}
 		else
 		{
-			player = ResCenter.InstantiateRes("Game/Character/Ninja_" + GameManager.Instance.ninja.ToD2()).GetComponent<Player>();
+			player = ResCenter.InstantiateRes(ResPath.CHARACTER + Name.NINJA + GameManager.Instance.ninja.ToD2()).GetComponent<Player>();
 		}
 		player.transform.SetParentAndReset(transform);
 		playerFollow.SetPlayer(player.pelvis_rb.transform);

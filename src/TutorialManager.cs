@@ -51,7 +51,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
     /// </summary>
     private void CreateNinja()
     {
-        mPlayer = ResCenter.InstantiateRes("Game/Character/Ninja_17").GetComponent<Player>();
+        mPlayer = ResCenter.InstantiateRes(ResPath.CHARACTER + Name.NINJA + "17").GetComponent<Player>();
         mPlayer.transform.SetParentAndReset(spawn);
         mPlayerRen = mPlayer.GetComponentInChild<SkinnedMeshRenderer>();
         // Tints the ninja through the material's _SceneColor property; reading material gives this

@@ -95,7 +95,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 		{
 			if (PrefsManager.Instance.isFirstOpen)
 			{
-				Flurry.LogOnceEvent("Tutorial", "firstEnter", "start");
+				Flurry.LogOnceEvent(FlurryKey.TUTORIAL, FlurryKey.FIRST_ENTER, FlurryKey.START);
 			}
 		}
 	}
@@ -271,7 +271,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 		{
 			if (PrefsManager.Instance.isFirstOpen)
 			{
-				Flurry.LogOnceEvent("Tutorial", "firstEnter", "end");
+				Flurry.LogOnceEvent(FlurryKey.TUTORIAL, FlurryKey.FIRST_ENTER, FlurryKey.END);
 			}
 		}
 	}
@@ -289,7 +289,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 			{
 				if (isPressed)
 				{
-					Flurry.LogOnceEvent("Tutorial", "firstEnter", "step_" + mStep);
+					Flurry.LogOnceEvent(FlurryKey.TUTORIAL, FlurryKey.FIRST_ENTER, FlurryKey.STEP + mStep);
 					mHasStart = true;
 					TutorialStep1();
 				}
@@ -308,7 +308,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 						{
 							if (PrefsManager.Instance.isFirstOpen)
 							{
-								Flurry.LogOnceEvent("Tutorial", "firstEnter", "step_" + mStep);
+								Flurry.LogOnceEvent(FlurryKey.TUTORIAL, FlurryKey.FIRST_ENTER, FlurryKey.STEP + mStep);
 								mHasLoged = true;
 							}
 						}

@@ -35,12 +35,12 @@ public class UIAnim : MonoBehaviour
       mHasInit = true;
       // Uses the larger ratio to the 1280x720 base so the halves always cover the screen, e.g.
       // 1560x720 gives 1.21875.
-      float scale = Mathf.Max(Phone.ScaledWidth / 1280f, Phone.ScaledHeight / 720f);
+      float scale = Mathf.Max(Phone.ScaledWidth / Phone.MAX, Phone.ScaledHeight / Phone.MIN);
       a.SetScale(scale);
       b.SetScale(scale);
       mPosA = new Vector3(-1280f, 1280f, 0f) * scale;
       mPosB = new Vector3(1280f, -1280f, 0f) * scale;
-      scenePass.SetVector("_ScreenPos", new Vector4(0.9561f, 1.1658f, 1f, 1f) * Phone.ScaledHeight / 720f);
+      scenePass.SetVector("_ScreenPos", new Vector4(0.9561f, 1.1658f, 1f, 1f) * Phone.ScaledHeight / Phone.MIN);
     }
     mIsOpen = true;
     // Play freezes during the wipe, so every tween uses SetUpdate(true) to run on unscaled time.

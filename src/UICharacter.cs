@@ -117,7 +117,7 @@ public class UICharacter : MonoBehaviour
   public void Init()
   {
     // The right column is pushed out by half the width beyond 1280, e.g. 1560 wide gives 140.
-    mRightOffset = (Phone.ScaledWidth - 1280f) * 0.5f;
+    mRightOffset = (Phone.ScaledWidth - Phone.MAX) * 0.5f;
     mI = PrefsManager.Instance.curCharacter;
     InitDisplays();
     for (int i = 0; i < mDisplays.Length; i++)
@@ -146,7 +146,7 @@ public class UICharacter : MonoBehaviour
     character.mainTexture = renderTexture;
     mCam.Active(false);
     mCharacter.ActiveGO(false);
-    mPlane = ResCenter.InstantiateRes("Game/Display/Plane").transform;
+    mPlane = ResCenter.InstantiateRes(ResPath.DISPLAY + Name.Display.PLANE).transform;
     mPlane.SetScale(new Vector3(1.2f, 1f, 1.2f));
     mPlane.ActiveGO(false);
   }
@@ -156,7 +156,7 @@ public class UICharacter : MonoBehaviour
     if (mDisplays == null)
     {
       mDisplays = new CharacterDisplay[Data.NinjaList.Count];
-      GameObject prefab = ResCenter.LoadPrefab("UI/Ninja");
+      GameObject prefab = ResCenter.LoadPrefab(ResPath.UI + Name.UI.NINJA);
       for (int i = 0; i < mDisplays.Length; i++)
       {
         GameObject obj = NGUITools.AddChild(scroller.gameObject, prefab);
@@ -172,7 +172,7 @@ public class UICharacter : MonoBehaviour
 
   private void CreateCharacter()
   {
-    mCharacter = ResCenter.InstantiateRes("Game/Display/Ninja_" + Data.NinjaList[mI].id.ToD2()).transform;
+    mCharacter = ResCenter.InstantiateRes(ResPath.DISPLAY + Name.NINJA + Data.NinjaList[mI].id.ToD2()).transform;
     mCharacter.GetComponentInChild<SkinnedMeshRenderer>().material.SetFloat("_IsOpen", 1f);
     mCharacter.SetLocalEulerAngles(180f * Vector3.up);
     mAnim = mCharacter.GetComponent<Animator>();
@@ -225,7 +225,7 @@ public class UICharacter : MonoBehaviour
     CreateCharacter();
     if (AudioManager.Instance)
     {
-      AudioManager.Instance.PlaySound("change");
+      AudioManager.Instance.PlaySound(Audio.CHANGE);
     }
   }
 

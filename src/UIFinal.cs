@@ -146,7 +146,7 @@ public class UIFinal : MonoBehaviour
 
             float end = (sc / max).Clamp01();
             if (mAudio) {
-                mAudio.PlaySound("score_up", 0.7f);
+                mAudio.PlaySound(Audio.SCORE_UP, 0.7f);
             }
             // The bar is filled at one unit per second, so it takes as many seconds as its end
             // fraction. The pulse loops once every 0.06 s over that span. ToEven keeps the loop
@@ -169,24 +169,24 @@ public class UIFinal : MonoBehaviour
             }));
             mSequence.AppendCallback(() => {
                 if (mAudio) {
-                    mAudio.StopSound("score_up");
+                    mAudio.StopSound(Audio.SCORE_UP);
                 }
             });
 
             if (sc >= level.score3) {
                 isPerfect = true;
                 this.level.ChangeSprite("perfect");
-                audioName = "perfect";
+                audioName = Audio.PERFECT;
 
                 if (mPrefs) {
-                    Flurry.LogOnceLayerEvent("Level_new", "level_perfect", mPrefs.curLevelID, mPrefs.curLevelID);
+                    Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_PERFECT, mPrefs.curLevelID, mPrefs.curLevelID);
                 }
             } else if (sc >= level.score2) {
                 this.level.ChangeSprite("passed");
-                audioName = "passed";
+                audioName = Audio.PASSED;
             } else if (sc >= level.score1) {
                 this.level.ChangeSprite("nicetry");
-                audioName = "nice_try";
+                audioName = Audio.NICE_TRY;
             } else {
                 this.level.ChangeSprite("crashed");
             }
@@ -194,8 +194,8 @@ public class UIFinal : MonoBehaviour
             if (sc >= level.score2) {
                 if (mPrefs) {
                     var id = mPrefs.curLevelID;
-                    Flurry.LogLayerEvent("Level_new", "level_win", id, id);
-                    Flurry.LogOnceLayerEvent("Level_new", "level_firstWin", id, id);
+                    Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_WIN, id, id);
+                    Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_FIRST_WIN, id, id);
 
                     // The rating prompt is only offered after a win on the final level of a stage,
                     // while that level is the last unlocked one. The user must not have rated yet,
@@ -257,7 +257,7 @@ public class UIFinal : MonoBehaviour
 					mSequence.AppendCallback(() => {
                         newBest.Active(true);
                         if (li.maxScore > 0 && mAudio) {
-                            mAudio.PlaySound("best");
+                            mAudio.PlaySound(Audio.BEST);
 						}
 					});
                     mSequence.Append(newBest.transform.DOScaleBig(0.4f).OnComplete(() => {
@@ -321,7 +321,7 @@ public class UIFinal : MonoBehaviour
 
 					mSequence.AppendCallback(() => {
 						if (mAudio) {
-							mAudio.PlaySound("check");
+							mAudio.PlaySound(Audio.CHECK);
 						}
 					});
 					mSequence.Append(completes[i].transform.DOScaleBig(0, 0.4f));
@@ -340,7 +340,7 @@ public class UIFinal : MonoBehaviour
 
 			if (missionCheck) {
 				if (mPrefs) {
-					Flurry.LogOnceLayerEvent("Level_new", "level_mission", mPrefs.curLevelID, mPrefs.curLevelID);
+					Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_MISSION, mPrefs.curLevelID, mPrefs.curLevelID);
 				}
 			}
 		} else {
@@ -365,7 +365,7 @@ public class UIFinal : MonoBehaviour
 				mSequence.AppendCallback(() => {
 					completes[0].Active(true);
 					if (mAudio) {
-						mAudio.PlaySound("check");
+						mAudio.PlaySound(Audio.CHECK);
 					}
 				});
 				mSequence.Append(completes[0].transform.DOScaleBig(0.4f));
@@ -378,7 +378,7 @@ public class UIFinal : MonoBehaviour
 
 			if (missionCheck) {
 				if (mPrefs) {
-					Flurry.LogOnceLayerEvent("Level_new", "level_mission", mPrefs.curLevelID, mPrefs.curLevelID);
+					Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_MISSION, mPrefs.curLevelID, mPrefs.curLevelID);
 				}
 			}
 
@@ -390,7 +390,7 @@ public class UIFinal : MonoBehaviour
 		
 		if (isPerfect && missionCheck) {
 			if (mPrefs) {
-				Flurry.LogOnceLayerEvent("Level_new", "level_all", mPrefs.curLevelID, mPrefs.curLevelID);
+				Flurry.LogOnceLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_ALL, mPrefs.curLevelID, mPrefs.curLevelID);
 			}
 		}
 
@@ -431,7 +431,7 @@ public class UIFinal : MonoBehaviour
 							.SetEase(Ease.InQuad).OnComplete(() => {
 
 								if (mAudio) {
-									mAudio.PlaySound("coin");
+									mAudio.PlaySound(Audio.COIN);
 								}
 							});
 					}
@@ -458,7 +458,7 @@ public class UIFinal : MonoBehaviour
 
             mSequence.AppendCallback(() => {
                 if (mAudio) {
-                    mAudio.PlaySound("coin");
+                    mAudio.PlaySound(Audio.COIN);
                 }
             });
 			mSequence.Append(mUI.uiGame.UpdateGold());
@@ -581,7 +581,7 @@ public class UIFinal : MonoBehaviour
 	{
 		mGame.TryRetry();
 		if (mPrefs && !mGame.is3Missions) {
-			Flurry.LogLayerEvent("Level_new", "level_start", mPrefs.curLevelID, mPrefs.curLevelID);
+			Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_START, mPrefs.curLevelID, mPrefs.curLevelID);
 		}
 		Back();
 	}

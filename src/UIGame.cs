@@ -41,7 +41,7 @@ public class UIGame : MonoBehaviour
         mGameMain = GameMain.Instance;
         // Removed again in OnDestroy. Without that, a destroyed HUD would stay registered for
         // "GoldChange".
-        MsgCenter.AddListener("GoldChange", ChangeGold);
+        MsgCenter.AddListener(MsgKey.GOLD_CHANGE, ChangeGold);
         if (mPrefs)
         {
             mGold = mPrefs.gold;
@@ -67,7 +67,7 @@ public class UIGame : MonoBehaviour
 
     void OnDestroy()
     {
-        MsgCenter.RemoveListener("GoldChange", ChangeGold);
+        MsgCenter.RemoveListener(MsgKey.GOLD_CHANGE, ChangeGold);
     }
 
     /// <summary>
@@ -208,7 +208,7 @@ public class UIGame : MonoBehaviour
     {
         if (mPrefs)
         {
-            Flurry.LogLayerEvent("Level_new", "level_retry", mPrefs.curLevelID, mPrefs.curLevelID);
+            Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_RETRY, mPrefs.curLevelID, mPrefs.curLevelID);
         }
         StopCount();
         mGame.TryRetry();

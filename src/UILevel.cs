@@ -100,7 +100,7 @@ public class UILevel : MonoBehaviour
     public void Init(int id)
     {
         LevelInfo[,] infos = PrefsManager.Instance.levelInfos;
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < PrefsManager.MAX_LEVEL; i++)
         {
             if (infos[id, i].hasUnlocked)
             {
@@ -148,7 +148,7 @@ public class UILevel : MonoBehaviour
         cam.targetTexture = rt;
         cam.useOcclusionCulling = false;
         cam.ResetAspect();
-        GameObject go = ResCenter.InstantiateRes("Game/Scene/Scene_" + (id + 1).ToD2());
+        GameObject go = ResCenter.InstantiateRes(ResPath.SCENE + Name.SCENE + (id + 1).ToD2());
         // Each stage's scene is placed 1024 units apart on X. The camera is shifted by the same
         // amount, so previews never render another stage's scene.
         go.transform.SetPosX((id + 1) * 1024);

@@ -23,7 +23,7 @@ public class UIMain : SceneSingleton<UIMain>
 
     void Start()
     {
-        MsgCenter.AddListener("GoldChange", ChangeGold);
+        MsgCenter.AddListener(MsgKey.GOLD_CHANGE, ChangeGold);
         mGold = PrefsManager.Instance.gold;
         gold.SetText(mGold);
         uiCharacter.Init();
@@ -32,7 +32,7 @@ public class UIMain : SceneSingleton<UIMain>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        MsgCenter.RemoveListener("GoldChange", ChangeGold);
+        MsgCenter.RemoveListener(MsgKey.GOLD_CHANGE, ChangeGold);
     }
 
     void Update()

@@ -169,7 +169,7 @@ public class UIMainMenu : MonoBehaviour
                 mScene--;
                 points[mScene].ChangeSprite("fanyedian01");
                 dragger.transform.SetLocalPos(points[mScene].transform.localPosition);
-                mAudio.PlaySound("swap");
+                mAudio.PlaySound(Audio.SWAP);
             }
         }
         else if (mOffset < -128f)
@@ -182,7 +182,7 @@ public class UIMainMenu : MonoBehaviour
                 mScene++;
                 points[mScene].ChangeSprite("fanyedian01");
                 dragger.transform.SetLocalPos(points[mScene].transform.localPosition);
-                mAudio.PlaySound("swap");
+                mAudio.PlaySound(Audio.SWAP);
             }
         }
 
@@ -236,10 +236,10 @@ public class UIMainMenu : MonoBehaviour
 	/// </summary>
 	public void OnBtnSpinClick()
 	{
-        Flurry.LogEvent("Ad", "ad_video", "spinShouldShow");
+        Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_SHOULD_SHOW);
         if (Platform.IsVideoAdsReady())
         {
-            Flurry.LogEvent("Ad", "ad_video", "spinShow");
+            Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_SHOW);
             mUIMain.ShowUISpin();
         }
         else
@@ -295,7 +295,7 @@ public class UIMainMenu : MonoBehaviour
                     mScene++;
                     points[mScene].ChangeSprite("fanyedian01");
                     dragger.transform.SetLocalPos(points[mScene].transform.localPosition);
-                    mAudio.PlaySound("swap");
+                    mAudio.PlaySound(Audio.SWAP);
                 }
 
                 mScenesTweener = scenes.DOLocalMoveX(mScene * -1280, 0.4f).SetDelay(0.2f);

@@ -52,14 +52,14 @@ public class UISkip : MonoBehaviour
 
     public void OnBtnSkipX1Click()
     {
-        Flurry.LogEvent("Ad", "ad_video", "skipShouldShow");
+        Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SKIP_SHOULD_SHOW);
         if (Platform.IsVideoAdsReady())
         {
             // Skip runs after the video ad closes.
             Platform.videoAdsClosed = Skip;
             if (GameMain.Instance)
             {
-                Flurry.LogEvent("Ad", "ad_video", "skipShow");
+                Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SKIP_SHOW);
                 GameMain.Instance.ShowVideoAD();
             }
         }
@@ -76,7 +76,7 @@ public class UISkip : MonoBehaviour
         if (mPrefs && mPrefs.AddGold(-288))
         {
             mPrefs.AddSkipCount(2);
-            Flurry.LogEvent("Purchase", "purchase_skip", "x3");
+            Flurry.LogEvent(FlurryKey.PURCHASE, FlurryKey.PURCHASE_SKIP, FlurryKey.X3);
             Skip();
         }
         else
@@ -100,11 +100,11 @@ public class UISkip : MonoBehaviour
     /// </summary>
     private void Skip()
     {
-        Flurry.LogEvent("Ad", "ad_video", "skipSuccess");
+        Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SKIP_SUCCESS);
         Platform.ForceHideAdsBannner();
         if (mPrefs)
         {
-            Flurry.LogLayerEvent("Level_new", "level_skip", mPrefs.curLevelID, mPrefs.curLevelID);
+            Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_SKIP, mPrefs.curLevelID, mPrefs.curLevelID);
             mPrefs.UnlockNextLevel();
         }
         if (!mGame.isFinal)

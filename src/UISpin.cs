@@ -118,7 +118,7 @@ public class UISpin : MonoBehaviour
                 lights[mI % 14].alpha = lightness;
                 if (mAudio)
                 {
-                    mAudio.PlaySound("luck");
+                    mAudio.PlaySound(Audio.LUCK);
                 }
                 // When the steps run out the winning light blinks 6 times, then the win shows
                 // after 1 s.
@@ -146,10 +146,10 @@ public class UISpin : MonoBehaviour
     {
         if (!mIsSpin && !mIsShowWin)
         {
-            Flurry.LogEvent("Ad", "ad_video", "spinVideoShouldShow");
+            Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_VIDEO_SHOULD_SHOW);
             if (Platform.IsVideoAdsReady())
             {
-                Flurry.LogEvent("Ad", "ad_video", "spinTap");
+                Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_TAP);
                 Platform.videoAdsClosed = () =>
                 {
                     OnVideoADClosed();
@@ -248,7 +248,7 @@ public class UISpin : MonoBehaviour
         });
         if (mAudio)
 		{
-		    mAudio.PlaySound("award");
+		    mAudio.PlaySound(Audio.AWARD);
 		}
     }
 
@@ -269,7 +269,7 @@ public class UISpin : MonoBehaviour
 
     public void OnVideoADClosed()
     {
-        Flurry.LogEvent("Ad", "ad_video", "spinSuccess");
+        Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_SUCCESS);
         mIsSpin = true;
         mSpinTime = 0f;
         mIsFirstFrame = true;

@@ -116,11 +116,11 @@ public class UIStore : MonoBehaviour
 
 	public void OnBtnFreeCoinsClick()
 	{
-		Flurry.LogEvent("Ad", "ad_video", "coinVideoShouldShow");
+		Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.COIN_VIDEO_SHOULD_SHOW);
 
 		if (Platform.IsVideoAdsReady())
 		{
-			Flurry.LogEvent("Ad", "ad_video", "coinTap");
+			Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.COIN_TAP);
 
 			// A single shared callback: whichever button asked last decides which reward the
 			// closed ad grants.
@@ -149,7 +149,7 @@ public class UIStore : MonoBehaviour
 
 			PlayGoldEffect(freeCoins);
 
-			Flurry.LogEvent("Ad", "ad_video", "coinSuccess");
+			Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.COIN_SUCCESS);
         }
 	}
 
@@ -196,11 +196,11 @@ public class UIStore : MonoBehaviour
 
 	public void OnBtnTryLuckClick()
 	{
-		Flurry.LogEvent("Ad", "ad_video", "spinVideoShouldShow");
+		Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_VIDEO_SHOULD_SHOW);
 
 		if (Platform.IsVideoAdsReady())
 		{
-			Flurry.LogEvent("Ad", "ad_video", "spinTap");
+			Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SPIN_TAP);
 
 			Platform.videoAdsClosed = OnTryLuckSuccess;
 			if (mGameMain)
