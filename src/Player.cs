@@ -684,9 +684,9 @@ public class Player : BaseMonoBehaviour
         }
     }
 
-    public int tuckCount => mTuckCount;
+    public int tuckCount { get { return mTuckCount; } }
 
-    public float waitTime => mWaitTime;
+    public float waitTime { get { return mWaitTime; } }
 
     private void Tuck()
     {
@@ -736,7 +736,7 @@ public class Player : BaseMonoBehaviour
         }
     }
 
-    public float mul => mMul;
+    public float mul { get { return mMul; } }
 
     private void HitGround()
     {
@@ -834,15 +834,15 @@ public class Player : BaseMonoBehaviour
         }
     }
 
-    public bool landOnPile => mLandOnPile;
+    public bool landOnPile { get { return mLandOnPile; } }
 
-    public float landDst => mLandDst;
+    public float landDst { get { return mLandDst; } }
 
-    public bool landOnGrass => mLandOnGrass;
+    public bool landOnGrass { get { return mLandOnGrass; } }
 
-    public bool landOnTheDeck => mLandOnTheDeck;
+    public bool landOnTheDeck { get { return mLandOnTheDeck; } }
 
-    public bool landOnTheGate => mLandOnTheGate;
+    public bool landOnTheGate { get { return mLandOnTheGate; } }
 
     public void Crash()
     {
@@ -922,7 +922,7 @@ public class Player : BaseMonoBehaviour
         }
     }
 
-    public float flipInterval => mFlipInterval;
+    public float flipInterval { get { return mFlipInterval; } }
 
     private void CheckForFlip()
     {
@@ -954,15 +954,15 @@ public class Player : BaseMonoBehaviour
         }
     }
 
-    public bool isLand => !mIsCrashed;
+    public bool isLand { get { return !mIsCrashed; } }
 
-    public int flipCount => mFlipCount;
+    public int flipCount { get { return mFlipCount; } }
 
-    public bool canChangeGainer => mState == PlayerState.Stand;
+    public bool canChangeGainer { get { return mState == PlayerState.Stand; } }
 
-    public bool onlyUseFoot => mOnlyUseFoot;
+    public bool onlyUseFoot { get { return mOnlyUseFoot; } }
 
-    public bool hitCarp => mHitCarp;
+    public bool hitCarp { get { return mHitCarp; } }
 
     public void BounceToTarget(Transform origin, Transform target, GameObject collisionPart, float t)
     {

@@ -92,13 +92,18 @@ public class Spawn : MonoBehaviour
 	/// </summary>
 	public bool InShadow(int id, Vector3 pos)
 	{
-		return id switch
+		switch (id)
 		{
-			0 => true, 
-			1 => transform.InverseTransformPoint(pos).z > -5f, 
-			3 => ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
-			5 => ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z, 
-			_ => false, 
-		};
+			case 0:
+				return true;
+			case 1:
+				return transform.InverseTransformPoint(pos).z > -5f;
+			case 3:
+				return ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z;
+			case 5:
+				return ranges[2].IsInRange(pos) || transform.InverseTransformPoint(pos).z > ranges[2].transform.localPosition.z;
+			default:
+				return false;
+		}
 	}
 }
