@@ -167,7 +167,7 @@ public class GameMain : GlobalSingleton<GameMain> {
 
 	public bool TryShowBanner() {
 		if (mCanShowAD && !mPrefs.isADFree) {
-			Platform.ForceShowAdsBannner();
+			Platform.ForceShowAdsBanner();
 			return true;
 		}
 		return false;

@@ -299,9 +299,9 @@ public class GameManager : SceneSingleton<GameManager>
         // The final round's total score carries across targets and is reset only at its first one.
         if (!mIsFinal || mCount == 0 || isBTest)
         {
-            mUI.uiGame.ResetTotalSocre();
+            mUI.uiGame.ResetTotalScore();
         }
-        mUI.uiGame.ResetSocre();
+        mUI.uiGame.ResetScore();
     }
 
     public float GetMultiplier(Vector3 pos)

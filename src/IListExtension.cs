@@ -80,7 +80,7 @@ public static class IListExtension
     }
 
     /////////////////////////////// String //////////////////////////////
-    public static string Jion<T>(this IList<T> list, string separator)
+    public static string Join<T>(this IList<T> list, string separator)
     {
         // An empty list yields an empty string. One element yields that element alone, with no
         // separator.

@@ -50,14 +50,14 @@ public class LevelInfo {
 	}
 
 	/// <summary>
-	/// Field order here must match the indices read in ConstructFormString.
+	/// Field order here must match the indices read in ConstructFromString.
 	/// </summary>
 	public override string ToString() {
 		return string.Format("{0},{1},{2},{3},{4}", hasUnlocked.ToInt(), maxScore, special1.ToInt(), special2.ToInt(), special3.ToInt());
 	}
 
 	// 通过特殊格式生成存档信息
-	public static LevelInfo ConstructFormString(string str) {
+	public static LevelInfo ConstructFromString(string str) {
 		LevelInfo info = new LevelInfo();
 		if (string.IsNullOrEmpty(str)) {
 			return info;

@@ -32,12 +32,12 @@ public class Platform : MonoBehaviour {
 		}
 		else if (index == 4) {
 			PrefsManager.Instance.SetADFree ();
-			ForceHideAdsBannner ();
+			ForceHideAdsBanner ();
 			Flurry.LogOnceEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_OTHER, FlurryKey.AD_FREE);
 		}
 		else if (index == 5) {
 			PrefsManager.Instance.SetADFree ();
-			ForceHideAdsBannner ();
+			ForceHideAdsBanner ();
 			PrefsManager.Instance.PurchasedSpecial ();
 			PrefsManager.Instance.AddGold (900);
 			PrefsManager.Instance.UnlockCharacter (6);
@@ -92,13 +92,13 @@ public class Platform : MonoBehaviour {
 		}
 	}
 
-	public static void ForceShowAdsBannner () {
+	public static void ForceShowAdsBanner () {
 		if (currentActivity != null) {
 			currentActivity.Call("internalShowAdsBanner");
 		}
 	}
 
-	public static void ForceHideAdsBannner () {
+	public static void ForceHideAdsBanner () {
 		if (currentActivity != null) {
 			currentActivity.Call("internalHideAdsBanner");
 		}

@@ -54,7 +54,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		for (int i = 0; i < MAX_STAGE; i++) {
 			for (int j = 0; j < MAX_LEVEL; j++) {
 				// Missing keys give an empty string, which yields a locked default entry.
-				levelInfos[i,j] = LevelInfo.ConstructFormString(PlayerPrefs.GetString(PrefsKey.LEVEL_INFO + i + "_" + j));
+				levelInfos[i,j] = LevelInfo.ConstructFromString(PlayerPrefs.GetString(PrefsKey.LEVEL_INFO + i + "_" + j));
 			}
 		}
 		// The first level is always unlocked in memory, even with no saved entry, so a fresh

@@ -31,7 +31,7 @@ public class SpecialMission : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        doubleFilpLandCount = 0;
+        doubleFlipLandCount = 0;
         insideBlueZoneCount = 0;
         crashCount = 0;
         tuck4TimeAndLand = false;
@@ -66,7 +66,7 @@ public class SpecialMission : MonoBehaviour
         totalTuckCount = 0;
     }
 
-    public int doubleFilpLandCount { get; private set; }
+    public int doubleFlipLandCount { get; private set; }
 
     public int insideBlueZoneCount { get; private set; }
 
@@ -189,7 +189,7 @@ public class SpecialMission : MonoBehaviour
         // Landing tallies only count landed jumps; zone tallies above count crashes too.
         if (isLand)
         {
-            if (flipCount == 2) { doubleFilpLandCount++; }
+            if (flipCount == 2) { doubleFlipLandCount++; }
             if (tuckCount == 4) { tuck4TimeAndLand = true; }
             // A multiplier of exactly 1.1 is neither outside the target nor inside the blue zone.
             if (mul < THRESHOLD_1) { outsideTargetCount++; }
@@ -372,7 +372,7 @@ public class SpecialMission : MonoBehaviour
             // Final checks read run totals, so they are meaningful only after Record has run for
             // every jump of the run.
             case 2: return crashCount <= 0;
-            case 3: return doubleFilpLandCount >= 4;
+            case 3: return doubleFlipLandCount >= 4;
         }
         return false;
     }

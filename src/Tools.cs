@@ -125,7 +125,7 @@ public static class Tools
     {
         // This writes the same format as SetArr. GetIntArr can only read it back when the elements
         // format as integers.
-        PlayerPrefs.SetString(key, list.Jion(","));
+        PlayerPrefs.SetString(key, list.Join(","));
     }
     public static int[] GetIntArr(string key)
     {
@@ -150,7 +150,7 @@ public static class Tools
     
     public static void SetArr<T>(string key, IList<T> arr)
     {
-        PlayerPrefs.SetString(key, arr.Jion(","));
+        PlayerPrefs.SetString(key, arr.Join(","));
     }
 
     public static List<int> GetIntList(string key)

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class TransformExtension
 {
-    #region Tansform
+    #region Transform
 
     public static Transform SetPos(this Transform trans, Vector3 pos)
     {
@@ -312,7 +312,7 @@ public static class TransformExtension
 
     /////////////////////////////// Typical Locate //////////////////////
     
-    public static Transform FindInChlidren(this Transform trans, string name)
+    public static Transform FindInChildren(this Transform trans, string name)
     {
         // Find searches direct children only, or a slash path. The loop below descends
         // depth-first, one child at a time.
@@ -328,7 +328,7 @@ public static class TransformExtension
             {
                 // The first match in depth-first child order is returned. null is returned if no
                 // descendant has the name.
-                child = trans.GetChild(i).FindInChlidren(name);
+                child = trans.GetChild(i).FindInChildren(name);
                 if (child)
                 {
                     return child;

@@ -19,7 +19,7 @@ public class TutorialManager : SceneSingleton<TutorialManager>
 
     private void Start()
     {
-        Platform.ForceHideAdsBannner();
+        Platform.ForceHideAdsBanner();
         CreateNinja();
     }
 

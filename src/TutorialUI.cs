@@ -52,7 +52,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 	private int mH;
 
 	private bool mFlag;
-	private bool mHasLoged;
+	private bool mHasLogged;
 
 	private int mStep = 1;
 
@@ -165,7 +165,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 		mIsTutorial = true;
 		ShowHint1("First, press and hold anywhere.");
 		mStep = 1;
-		mHasLoged = false;
+		mHasLogged = false;
 		HandOn();
 	}
 
@@ -301,15 +301,15 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 					// Unfreezes time if an earlier step paused it for a wrong press state.
 					Time.timeScale = 1;
 					HideHint();
-					// mHasLoged limits step logging to once per step; each step resets it.
-					if (!mHasLoged)
+					// mHasLogged limits step logging to once per step; each step resets it.
+					if (!mHasLogged)
 					{
 						if (PrefsManager.Instance != null)
 						{
 							if (PrefsManager.Instance.isFirstOpen)
 							{
 								Flurry.LogOnceEvent(FlurryKey.TUTORIAL, FlurryKey.FIRST_ENTER, FlurryKey.STEP + mStep);
-								mHasLoged = true;
+								mHasLogged = true;
 							}
 						}
 					}
@@ -395,7 +395,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 				Time.timeScale = 0;
 				ShowHint1("Release to jump!");
 				mStep = 2;
-				mHasLoged = false;
+				mHasLogged = false;
 				HandOff();
 			}
 		}
@@ -419,7 +419,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 				Time.timeScale = 0;
 				ShowHint1("Press and hold to tuck.");
 				mStep = 3;
-				mHasLoged = false;
+				mHasLogged = false;
 				HandOn();
 			}
 		}
@@ -443,7 +443,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 				Time.timeScale = 0;
 				ShowHint1("Release and land!");
 				mStep = 4;
-				mHasLoged = false;
+				mHasLogged = false;
 				HandOff();
 			}
 			// The lesson ends in PressEnd, which restores time and sets mHasEnd so input stops

@@ -155,7 +155,7 @@ public class UIBack : MonoBehaviour
 
   private void ShowUIAnim()
   {
-    Platform.ForceHideAdsBannner();
+    Platform.ForceHideAdsBanner();
     // Time scale must be restored before loading, because the panel froze it.
     Time.timeScale = 1f;
     mUI.ShowUILoading();
@@ -179,7 +179,7 @@ public class UIBack : MonoBehaviour
   /// </summary>
   public void Back()
   {
-    Platform.ForceHideAdsBannner();
+    Platform.ForceHideAdsBanner();
     Time.timeScale = 1f;
     gameObject.Active(false);
   }

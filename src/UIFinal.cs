@@ -520,7 +520,7 @@ public class UIFinal : MonoBehaviour
 	{
 		ClearPart();
 
-		Platform.ForceHideAdsBannner();
+		Platform.ForceHideAdsBanner();
 
 		// The final level of a stage skips the transition animation and keeps this screen open,
 		// leaving the change of screen to mGame.NextLevel.
@@ -570,7 +570,7 @@ public class UIFinal : MonoBehaviour
 
 	private void RetryAnim()
 	{
-		Platform.ForceHideAdsBannner();
+		Platform.ForceHideAdsBanner();
 
 		ClearPart();
 
@@ -611,7 +611,7 @@ public class UIFinal : MonoBehaviour
 
 	private void GoHomeAnim()
 	{
-		Platform.ForceHideAdsBannner();
+		Platform.ForceHideAdsBanner();
 
 		ClearPart();
 		

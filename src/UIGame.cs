@@ -34,7 +34,7 @@ public class UIGame : MonoBehaviour
     private int mGold;
     void Start()
     {
-        Platform.ForceHideAdsBannner();
+        Platform.ForceHideAdsBanner();
         mPrefs = PrefsManager.Instance;
         mUI = UIManager.Instance;
         mGame = GameManager.Instance;
@@ -109,7 +109,7 @@ public class UIGame : MonoBehaviour
     /// <summary>
     /// Clears only the current flip. mTotalScore is kept, and the label falls back to it.
     /// </summary>
-    public void ResetSocre()
+    public void ResetScore()
     {
         if (mCoroutine != null)
         {
@@ -122,7 +122,7 @@ public class UIGame : MonoBehaviour
         score.SetText(mTotalScore);
     }
 
-    public void ResetTotalSocre()
+    public void ResetTotalScore()
     {
         mTotalScore = 0;
     }

@@ -196,7 +196,7 @@ public class UIMainMenu : MonoBehaviour
 
     private void OnClickLevel(int scene, int level)
     {
-        Platform.ForceHideAdsBannner();
+        Platform.ForceHideAdsBanner();
         mUIMain.ShowUILoading();
         // Scene 0 with level -1 is the tutorial entry.
         if (scene == 0 && level == -1)

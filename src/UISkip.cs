@@ -33,7 +33,7 @@ public class UISkip : MonoBehaviour
 
     public void Back()
     {
-        Platform.ForceHideAdsBannner();
+        Platform.ForceHideAdsBanner();
         gameObject.Active(false);
     }
 
@@ -101,7 +101,7 @@ public class UISkip : MonoBehaviour
     private void Skip()
     {
         Flurry.LogEvent(FlurryKey.AD, FlurryKey.AD_VIDEO, FlurryKey.SKIP_SUCCESS);
-        Platform.ForceHideAdsBannner();
+        Platform.ForceHideAdsBanner();
         if (mPrefs)
         {
             Flurry.LogLayerEvent(FlurryKey.LEVEL, FlurryKey.LEVEL_SKIP, mPrefs.curLevelID, mPrefs.curLevelID);

@@ -66,7 +66,7 @@ public class UIStore : MonoBehaviour
 
 		if (mUI)
 		{
-			Platform.ForceHideAdsBannner();
+			Platform.ForceHideAdsBanner();
 		}
 
 		Tools.KillTweens(mGoldTween);

@@ -464,8 +464,8 @@ public class PiecesTests : GameTest {
 		Assert.True(gos[0].activeSelf && gos[1].activeSelf && !gos[2].activeSelf);
 		gos.ActivePart(0);
 		Assert.False(gos[0].activeSelf || gos[1].activeSelf);
-		Assert.Equal("a-b-c", new string[] { "a", "b", "c" }.Jion("-"));
-		Assert.Equal("", new int[0].Jion(","));
+		Assert.Equal("a-b-c", new string[] { "a", "b", "c" }.Join("-"));
+		Assert.Equal("", new int[0].Join(","));
 
 		// Hidden under an inactive parent, an object stays hidden when the parent shows again.
 		GameObject parent = Scenes.Go("Parent", null);

@@ -19,8 +19,8 @@ public class PlayTests : GameTest {
 
 	// Banks a score on the HUD as a landing at x1 does.
 	static void SetScore(UIGame g, int sc) {
-		g.ResetTotalSocre();
-		g.ResetSocre();
+		g.ResetTotalScore();
+		g.ResetScore();
 		g.AddScore(sc);
 		g.MulScore(1f);
 	}
@@ -262,13 +262,13 @@ public class PlayTests : GameTest {
 
 	[Fact]
 	public void LevelInfo_StringRoundTrip() {
-		LevelInfo li = LevelInfo.ConstructFormString("1,250,1,0,1");
+		LevelInfo li = LevelInfo.ConstructFromString("1,250,1,0,1");
 		Assert.True(li.hasUnlocked);
 		Assert.Equal(250, li.maxScore);
 		Assert.True(li.GetSpecial(0) && !li.GetSpecial(1) && li.GetSpecial(2));
 		Assert.Equal("1,250,1,0,1", li.ToString());
-		Assert.Equal("0,0,0,0,0", LevelInfo.ConstructFormString("1,250,1").ToString());
-		Assert.Equal("0,0,0,0,0", LevelInfo.ConstructFormString(string.Empty).ToString());
+		Assert.Equal("0,0,0,0,0", LevelInfo.ConstructFromString("1,250,1").ToString());
+		Assert.Equal("0,0,0,0,0", LevelInfo.ConstructFromString(string.Empty).ToString());
 	}
 
 	[Fact]
@@ -302,7 +302,7 @@ public class PlayTests : GameTest {
 		Assert.True(m.IsMissionSuccess(3));
 		Shape(2, 2f, false);
 		m.Record();
-		Assert.Equal(4, m.doubleFilpLandCount);
+		Assert.Equal(4, m.doubleFlipLandCount);
 		Assert.Equal(4, m.insideBlueZoneCount);
 		Assert.False(m.IsMissionSuccess(2));
 		Assert.False(m.wait2SecondsAndLandPerJump);
