@@ -51,7 +51,7 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 	private int mW;
 	private int mH;
 
-	private bool mFlag;
+	private bool mHasStartTutorial;
 	private bool mHasLogged;
 
 	private int mStep = 1;
@@ -108,13 +108,13 @@ public class TutorialUI : SceneSingleton<TutorialUI>
 	}
 
 	/// <summary>
-	/// Runs only once per instance; mFlag blocks a second call (from Start or elsewhere) from
-	/// scheduling the intro twice.
+	/// Runs only once per instance; mHasStartTutorial blocks a second call (from Start or
+	/// elsewhere) from scheduling the intro twice.
 	/// </summary>
 	public void StartTutorial()
 	{
-		if (mFlag) return;
-		mFlag = true;
+		if (mHasStartTutorial) return;
+		mHasStartTutorial = true;
 
 		// Intro timeline: hint 1 at 0.5s, hint 2 at 3.0s, Open at 5.5s, ScaleBig at 6.0s, lesson
 		// at 6.5s.
