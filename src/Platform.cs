@@ -27,20 +27,20 @@ public class Platform : MonoBehaviour {
 	public void OnPurchaseSuccess (string skuId) {
 		int index = skuIDs.GetIndex (skuId);
 		if (index < 4) {
-			PrefsManager.Instance.AddGold (golds [index]);
+			GlobalSingleton<PrefsManager>.Instance.AddGold (golds [index]);
 			Flurry.LogEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_COIN, index + 1);
 		}
 		else if (index == 4) {
-			PrefsManager.Instance.SetADFree ();
+			GlobalSingleton<PrefsManager>.Instance.SetADFree ();
 			ForceHideAdsBanner ();
 			Flurry.LogOnceEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_OTHER, FlurryKey.AD_FREE);
 		}
 		else if (index == 5) {
-			PrefsManager.Instance.SetADFree ();
+			GlobalSingleton<PrefsManager>.Instance.SetADFree ();
 			ForceHideAdsBanner ();
-			PrefsManager.Instance.PurchasedSpecial ();
-			PrefsManager.Instance.AddGold (900);
-			PrefsManager.Instance.UnlockCharacter (6);
+			GlobalSingleton<PrefsManager>.Instance.PurchasedSpecial ();
+			GlobalSingleton<PrefsManager>.Instance.AddGold (900);
+			GlobalSingleton<PrefsManager>.Instance.UnlockCharacter (6);
 			Flurry.LogOnceEvent (FlurryKey.PURCHASE, FlurryKey.PURCHASE_OTHER, FlurryKey.PACKAGE);
 		}
 		Tools.ExecuteAction (onPurchaseSuccess, index);

@@ -74,11 +74,11 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 		// key.
 		Tools.SetBool(PrefsKey.FIRST_OPEN, false);
 
-		isADFree = Tools.GetBool(PrefsKey.AD_FREE);
+		isADFree = Tools.GetBool("AdFree");
 		skipCount = PlayerPrefs.GetInt(PrefsKey.SKIP_COUNT);
 		skipFree = Tools.GetBool(PrefsKey.SKIP_FREE, true);
 		hasRated = Tools.GetBool(PrefsKey.HAS_RATED);
-		hasPurchasedSpecial = Tools.GetBool(PrefsKey.HAS_PURCHASED_SPECIAL);
+		hasPurchasedSpecial = Tools.GetBool("HasPurchasedSpecial");
 
 		hasNinja1Clicked = Tools.GetBool(PrefsKey.HAS_NINJA_1_CLICKED, true);
 		hasNinja2Clicked = Tools.GetBool(PrefsKey.HAS_NINJA_2_CLICKED, true);
@@ -297,7 +297,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	// 购买去广告服务
 	public void SetADFree() {
 		isADFree = true;
-		Tools.SetBool(PrefsKey.AD_FREE, true);
+		Tools.SetBool("AdFree", true);
 	}
 	
 	// 改变跳过状态
@@ -327,7 +327,7 @@ public class PrefsManager : GlobalSingleton<PrefsManager> {
 	// 购买特殊包
 	public void PurchasedSpecial() {
 		hasPurchasedSpecial = true;
-		Tools.SetBool(PrefsKey.HAS_PURCHASED_SPECIAL, hasPurchasedSpecial);
+		Tools.SetBool("HasPurchasedSpecial", hasPurchasedSpecial);
 	}
 
 	// 如果是新忍者应该解锁，并且清除new

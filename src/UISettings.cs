@@ -17,7 +17,7 @@ public class UISettings : MonoBehaviour
         sound.ChangeSprite(AudioManager.Instance.isMusicOn ? "BT_sound" : "BT_sound01");
         // Without the remove-ads button, the two other buttons move to x = -128 and 128 to fill
         // the row.
-        if (PrefsManager.Instance && PrefsManager.Instance.isADFree)
+        if (GlobalSingleton<PrefsManager>.Instance && GlobalSingleton<PrefsManager>.Instance.isADFree)
         {
             btnRemoveAds.Active(false);
             btnSound.SetLocalPosX(-128f);
@@ -53,7 +53,7 @@ public class UISettings : MonoBehaviour
 
     public void OnBtnRemoveAdsClick()
     {
-        if (PrefsManager.Instance && !PrefsManager.Instance.isADFree)
+        if (GlobalSingleton<PrefsManager>.Instance && !GlobalSingleton<PrefsManager>.Instance.isADFree)
         {
             Platform.Billing(Platform.skuIDs[4]);
         }
